@@ -44,61 +44,61 @@ internal partial class Module1
 	internal static i UnloadRoot;
 
 	[FixedAddressValueType]
-	internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+	internal static unsafe void** __onexitbegin_app_domain;
 
 	[FixedAddressValueType]
-	internal static unsafe delegate*<void>* __onexitend_app_domain;
+	internal static unsafe void** __onexitend_app_domain;
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _getFiberPtrId();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt.dll", EntryPoint = "_amsg_exit", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void _amsg_exit(int p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern void __security_init_cookie();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32.dll", EntryPoint = "Sleep", CallingConvention = CallingConvention.StdCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowModuleLoadException(string p0, System.Exception p1);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static partial void ThrowModuleLoadException(string p0, System.Exception p1);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowModuleLoadException(string p0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static partial void ThrowModuleLoadException(string p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowModuleLoadFailure();
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static partial void ThrowModuleLoadFailure();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static partial void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void RegisterModuleUninitializer(EventHandler p0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static partial void RegisterModuleUninitializer(EventHandler p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern void _cexit();
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static partial void _cexit();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt.dll", EntryPoint = "?terminate@@YAXXZ", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void terminate();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* _encode_pointer(void* p0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static unsafe partial void* _encode_pointer(void* p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* _decode_pointer(void* p0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static unsafe partial void* _decode_pointer(void* p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* _encoded_null();
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static unsafe partial void* _encoded_null();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt.dll", EntryPoint = "__FrameUnwindFilter", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* @new(uint p0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static unsafe partial void* @new(uint p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void delete(void* p0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static unsafe partial void delete(void* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -158,7 +158,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void PsockClose(psock.psock_private* p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt.dll", EntryPoint = "_purecall", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int _purecall();
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
@@ -167,7 +167,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe otstd.ZString* MetricName(otmetrics.ZMetric* p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt.dll", EntryPoint = "vsprintf_s", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int vsprintf_s(sbyte* p0, uint p1, sbyte* p2, sbyte* p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
@@ -192,10 +192,10 @@ internal partial class Module1
 	public static extern unsafe uint StringLength(otstd.ZString* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe otstd.ZString* StringAssign(otstd.ZString* p0, otstd.ZString* p1);
+	public static unsafe partial otstd.ZString* StringAssign(otstd.ZString* p0, otstd.ZString* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* StringChars(otstd.ZString* p0);
+	public static unsafe partial char* StringChars(otstd.ZString* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* PoolAllocate(uint p0);
@@ -254,11 +254,11 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool StringEquals(otstd.ZString* p0, otstd.ZString* p1);
+	public static unsafe partial bool StringEquals(otstd.ZString* p0, otstd.ZString* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool StringLess(otstd.ZString* p0, otstd.ZString* p1);
+	public static unsafe partial bool StringLess(otstd.ZString* p0, otstd.ZString* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void UrlDestruct(otnet.ZUrl* p0);
@@ -290,10 +290,10 @@ internal partial class Module1
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool PsockInitialise(psock.tlspolicy_t p0, psock.allocator_t* p1, [MarshalAs(UnmanagedType.U1)] bool p2);
+	public static unsafe partial bool PsockInitialise(psock.tlspolicy_t p0, psock.allocator_t* p1, [MarshalAs(UnmanagedType.U1)] bool p2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern void PsockShutdown();
+	public static partial void PsockShutdown();
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInDllMain()
@@ -646,11 +646,11 @@ internal partial class Module1
 		int rc = 0;
 		if (IsAtExitReady() == retval)
 		{
-			// 32 slots of 4 bytes, 128 bytes in all. Begin and end start equal, meaning the list
+			// 32 slots of one pointer each. Begin and end start equal, meaning the list
 			// is empty, and the pointers are kept encoded, so readers must pass them through
 			// _decode_pointer.
-			IntPtr t = Marshal.AllocHGlobal(32 * 4);
-			hc = (delegate*<void>*)_encode_pointer(t.ToPointer());
+			IntPtr t = Marshal.AllocHGlobal(32 * sizeof(void*));
+			hc = (void**)_encode_pointer(t.ToPointer());
 			hd = hc;
 			hb = 32u;
 			rc = 1;
@@ -667,8 +667,8 @@ internal partial class Module1
 		bool retval = true;
 		if (IsAtExitReady() == retval)
 		{
-			IntPtr t = Marshal.AllocHGlobal(32 * 4);
-			__onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(t.ToPointer());
+			IntPtr t = Marshal.AllocHGlobal(32 * sizeof(void*));
+			__onexitbegin_app_domain = (void**)_encode_pointer(t.ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}

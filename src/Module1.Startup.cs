@@ -1,0 +1,219 @@
+using b;
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+internal partial class Module1
+{
+
+	/// <summary>
+	/// The module start: the runtime runs it when the module is first used.
+	/// </summary>
+	static unsafe Module1()
+	{
+		LanguageSupport languageSupport;
+		LanguageSupportConstruct(&languageSupport);
+		try
+		{
+			Initialize(&languageSupport);
+		}
+		finally
+		{
+			LanguageSupportDestruct(&languageSupport);
+		}
+	}
+
+	// gk: the per-process part is initialized. gm: the native part is initialized. gv: this
+	// module ran the native start-up, so it runs _cexit. gl: the default-domain part needs
+	// uninitialization. gn: the domains in which the module is started.
+	internal static bool gk;
+
+	internal static bool gm;
+
+	internal static bool gv;
+
+	internal static bool gl;
+
+	internal static int gn;
+
+	internal static __enative_startup_state __native_startup_state;
+
+	// All-ones outside any DllMain or vcclrit call.
+	internal static uint __native_dllmain_reason = 0xffffffffu;
+
+	internal static uint __native_vcclrit_reason = 0xffffffffu;
+
+	// Size, encoded begin and encoded end of the per-process exit list.
+	internal static uint hb;
+
+	internal static unsafe void** hc;
+
+	internal static unsafe void** hd;
+
+	/// <summary>
+	/// Guards both exit lists; null until vr() creates it.
+	/// </summary>
+	internal static object AtExitLock;
+
+	internal static unsafe void vd(LanguageSupport* t)
+	{
+		IsDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
+		// The module has no vtables to fix up.
+		InitializedVtables = Progress.State.Started;
+		InitializedVtables = Progress.State.Completed;
+		InitializedNative = Progress.State.Started;
+		InitializedPerProcess = Progress.State.Started;
+		if (NeedsInitialization())
+		{
+			InitializeDefaultAppDomain(t);
+		}
+		InitializedNative = Progress.State.Completed;
+		InitializedPerProcess = Progress.State.Completed;
+		InitializedPerAppDomain = Progress.State.Started;
+		_initatexit_app_domain();
+		InitializedPerAppDomain = Progress.State.Completed;
+		Initialized = 1;
+		InitializeUninitializer(t);
+	}
+
+	internal static void up()
+	{
+		if (um() && !gm)
+		{
+			// The module has no native initializers of its own to run.
+			__native_startup_state = __enative_startup_state.__initializing;
+			__native_startup_state = __enative_startup_state.__initialized;
+			gv = true;
+			gm = true;
+		}
+		if (ul() && !gk)
+		{
+			_initatexit_m();
+			gk = true;
+		}
+		gl = true;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool ul()
+	{
+		return true;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool um()
+	{
+		return true;
+	}
+
+	internal static unsafe void vg()
+	{
+		if (NeedsUninitialization())
+		{
+			gl = false;
+			UninitializeDefaultDomain(null);
+		}
+	}
+
+	internal static void vr()
+	{
+		Interlocked.CompareExchange(ref AtExitLock, new object(), null);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool vs()
+	{
+		return AtExitLock != null;
+	}
+
+	internal static unsafe void we(i* t, System.Object value)
+	{
+		*(int*)t = (int)(IntPtr)GCHandle.Alloc(value);
+	}
+
+	/// <summary>
+	/// Adds an encoded entry to the app-domain exit list, doubling the list when it is full.
+	/// </summary>
+	internal static unsafe void _atexit_m_appdomain(delegate*<void> func)
+	{
+		lock (AtExitLock)
+		{
+			var begin = (void**)_decode_pointer(__onexitbegin_app_domain);
+			var end = (void**)_decode_pointer(__onexitend_app_domain);
+			uint count = (uint)(end - begin);
+			if (count == __exit_list_size_app_domain)
+			{
+				__exit_list_size_app_domain = Math.Max(2u * count, 32u);
+				begin = (void**)Marshal.ReAllocHGlobal((IntPtr)begin, (IntPtr)(__exit_list_size_app_domain * sizeof(void*))).ToPointer();
+				end = begin + count;
+				__onexitbegin_app_domain = (void**)_encode_pointer(begin);
+			}
+			*end = _encode_pointer(func);
+			__onexitend_app_domain = (void**)_encode_pointer(end + 1);
+		}
+	}
+
+	internal static unsafe void _app_exit_callback()
+	{
+		RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain);
+	}
+
+	internal static unsafe void _exit_callback()
+	{
+		RunExitList(ref hc, ref hd, ref hb);
+	}
+
+	/// <summary>
+	/// Runs the entries of an exit list, last added first, each once, then frees the list.
+	/// </summary>
+	internal static unsafe void RunExitList(ref void** encodedBegin, ref void** encodedEnd, ref uint size)
+	{
+		if (size == 0u)
+		{
+			return;
+		}
+		var begin = (void**)_decode_pointer(encodedBegin);
+		var end = (void**)_decode_pointer(encodedEnd);
+		try
+		{
+			// Each entry leaves the list before it runs, so none runs twice.
+			while (--end >= begin)
+			{
+				encodedEnd = (void**)_encode_pointer(end);
+				((delegate*<void>)_decode_pointer(*end))();
+			}
+		}
+		finally
+		{
+			encodedBegin = (void**)_encoded_null();
+			encodedEnd = encodedBegin;
+			size = 0u;
+			Marshal.FreeHGlobal((IntPtr)begin);
+		}
+	}
+
+	public static partial void ThrowModuleLoadException(string p0, System.Exception p1)
+	{
+		throw new ModuleLoadException(p0, p1);
+	}
+
+	public static partial void ThrowModuleLoadException(string p0)
+	{
+		throw new ModuleLoadException(p0, null);
+	}
+
+	public static partial void ThrowModuleLoadFailure()
+	{
+		throw new ModuleLoadException("The C++ module failed to load.\n", null);
+	}
+
+	public static partial void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1)
+	{
+		throw new ModuleLoadException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", p0) { NestedException = p1 };
+	}
+
+	public static partial void RegisterModuleUninitializer(EventHandler p0)
+	{
+		AppDomain.CurrentDomain.DomainUnload += p0;
+		AppDomain.CurrentDomain.ProcessExit += p0;
+	}
+}
