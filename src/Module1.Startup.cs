@@ -175,10 +175,8 @@ internal partial class Module1
 		var end = (void**)_decode_pointer(encodedEnd);
 		try
 		{
-			// Each entry leaves the list before it runs, so none runs twice.
 			while (--end >= begin)
 			{
-				encodedEnd = (void**)_encode_pointer(end);
 				((delegate*<void>)_decode_pointer(*end))();
 			}
 		}
@@ -208,7 +206,7 @@ internal partial class Module1
 
 	public static partial void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1)
 	{
-		throw new ModuleLoadException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", p0) { NestedException = p1 };
+		throw new ModuleLoadException("The C++ module failed to load, and the cleanup after that failure failed as well.\n", p0) { NestedException = p1 };
 	}
 
 	public static partial void RegisterModuleUninitializer(EventHandler p0)

@@ -17,8 +17,10 @@ internal partial class Module1
 
 	private const int HeapFlags = 0x22 | 0x100000;
 
-	// The next address to ask for: it rises from 256 MB and must stay below 2 GB.
-	private static long HeapHint = 0x10000000;
+	// The next address to ask for: it rises from 256 MB and starts over below 2 GB.
+	private static long HeapHint = 0x10000000L;
+
+	private static readonly object HeapLock = new object();
 
 	private static readonly IntPtr PointerCookie = (IntPtr)new Random().Next(1, int.MaxValue);
 
@@ -28,13 +30,18 @@ internal partial class Module1
 	public static unsafe partial void* @new(uint p0)
 	{
 		ulong length = p0 + 16ul;
-		lock (typeof(Module1).Module)
+		long step = (long)((length + 0xffful) & ~0xffful);
+		lock (HeapLock)
 		{
-			while (HeapHint + (long)length < 0x80000000L)
+			for (long passed = 0L; passed < 0x80000000L; passed += step)
 			{
-				// Steps of 64 KB; an address that is taken already is passed over.
+				if (HeapHint + step > 0x80000000L)
+				{
+					HeapHint = 0x10000000L;
+				}
+				// An address that is taken already is passed over.
 				var hint = (IntPtr)HeapHint;
-				HeapHint += (long)((length + 0xfffful) & ~0xfffful);
+				HeapHint += step;
 				IntPtr block = mmap(hint, (UIntPtr)length, HeapProtection, HeapFlags, -1, IntPtr.Zero);
 				if (block == hint)
 				{
