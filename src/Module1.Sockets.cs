@@ -24,6 +24,8 @@ internal partial class Module1
 		return SocketInitializer;
 	}
 
+
+
 	internal static unsafe void vw()
 	{
 		if (*(byte*)((int)SocketInitializer + 4) != 0)

@@ -22,6 +22,8 @@ internal partial class Module1
 		}
 	}
 
+
+
 	// gk: the per-process part is initialized. gm: the native part is initialized. gv: this
 	// module ran the native start-up, so it runs _cexit. gl: the default-domain part needs
 	// uninitialization. gn: the domains in which the module is started.
@@ -75,6 +77,8 @@ internal partial class Module1
 		InitializeUninitializer(t);
 	}
 
+
+
 	internal static void up()
 	{
 		if (um() && !gm)
@@ -93,17 +97,23 @@ internal partial class Module1
 		gl = true;
 	}
 
+
+
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ul()
 	{
 		return true;
 	}
 
+
+
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool um()
 	{
 		return true;
 	}
+
+
 
 	internal static unsafe void vg()
 	{
@@ -114,10 +124,14 @@ internal partial class Module1
 		}
 	}
 
+
+
 	internal static void vr()
 	{
 		Interlocked.CompareExchange(ref AtExitLock, new object(), null);
 	}
+
+
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool vs()
@@ -125,10 +139,14 @@ internal partial class Module1
 		return AtExitLock != null;
 	}
 
+
+
 	internal static unsafe void we(i* t, System.Object value)
 	{
 		*(int*)t = (int)(IntPtr)GCHandle.Alloc(value);
 	}
+
+
 
 	/// <summary>
 	/// Adds an encoded entry to the app-domain exit list, doubling the list when it is full.
@@ -152,15 +170,21 @@ internal partial class Module1
 		}
 	}
 
+
+
 	internal static unsafe void _app_exit_callback()
 	{
 		RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain);
 	}
 
+
+
 	internal static unsafe void _exit_callback()
 	{
 		RunExitList(ref hc, ref hd, ref hb);
 	}
+
+
 
 	/// <summary>
 	/// Runs the entries of an exit list, last added first, each once, then frees the list.
@@ -189,25 +213,35 @@ internal partial class Module1
 		}
 	}
 
+
+
 	public static partial void ThrowModuleLoadException(string p0, System.Exception p1)
 	{
 		throw new ModuleLoadException(p0, p1);
 	}
+
+
 
 	public static partial void ThrowModuleLoadException(string p0)
 	{
 		throw new ModuleLoadException(p0, null);
 	}
 
+
+
 	public static partial void ThrowModuleLoadFailure()
 	{
 		throw new ModuleLoadException("The C++ module failed to load.\n", null);
 	}
 
+
+
 	public static partial void ThrowNestedModuleLoadException(System.Exception p0, System.Exception p1)
 	{
 		throw new ModuleLoadException("The C++ module failed to load, and the cleanup after that failure failed as well.\n", p0) { NestedException = p1 };
 	}
+
+
 
 	public static partial void RegisterModuleUninitializer(EventHandler p0)
 	{

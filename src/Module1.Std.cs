@@ -22,25 +22,35 @@ internal partial class Module1
 		return p0;
 	}
 
+
+
 	public static unsafe partial char* StringChars(otstd.ZString* p0)
 	{
 		return (char*)(*(int*)((int)p0 + 4));
 	}
+
+
 
 	public static unsafe partial bool StringEquals(otstd.ZString* p0, otstd.ZString* p1)
 	{
 		return string.CompareOrdinal(ToManagedString(p0), ToManagedString(p1)) == 0;
 	}
 
+
+
 	public static unsafe partial bool StringLess(otstd.ZString* p0, otstd.ZString* p1)
 	{
 		return string.CompareOrdinal(ToManagedString(p0), ToManagedString(p1)) < 0;
 	}
 
+
+
 	internal static unsafe void aao(otstd.v.ZIterator* t, otstd.v.ZIterator* that)
 	{
 		*t = *that;
 	}
+
+
 
 	/// <summary>
 	/// Copies a list of strings: the strings past the new count are freed, the others assigned.
@@ -60,45 +70,63 @@ internal partial class Module1
 		}
 	}
 
+
+
 	internal static unsafe otstd.ZString* ListString(otstd.ac* pList, uint nElement)
 	{
 		return (otstd.ZString*)((int)(nElement * 12u) + *(int*)((int)pList + 4));
 	}
+
+
 
 	internal static unsafe void aeo(otstd.bg* t, otstd.bg* that)
 	{
 		StackCopy(t, that);
 	}
 
+
+
 	internal static unsafe void aet(otstd.bh* t, otstd.bh* that)
 	{
 		StackCopy(t, that);
 	}
+
+
 
 	internal static unsafe void aey(otstd.bi* t, otstd.bi* that)
 	{
 		StackCopy(t, that);
 	}
 
+
+
 	internal static unsafe void aes(otstd.bg* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
+
+
 
 	internal static unsafe void aex(otstd.bh* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
+
+
 	internal static unsafe void afc(otstd.bi* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
+
+
 	internal static unsafe void aij(otstd.dz* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
+
+
 
 	/// <summary>
 	/// Copies the elements and the count of one stack of pointers into another.
@@ -110,6 +138,8 @@ internal partial class Module1
 		*(int*)((int)t + 12) = (int)count;
 		Buffer.MemoryCopy((void*)(*(int*)((int)that + 4)), (void*)(*(int*)((int)t + 4)), count * 4u, count * 4u);
 	}
+
+
 
 	/// <summary>
 	/// Makes a stack (buffer at +4, capacity at +8, count at +12) hold at least nElement elements

@@ -57,6 +57,8 @@ internal partial class Module1
 		throw new OutOfMemoryException();
 	}
 
+
+
 	public static unsafe partial void delete(void* p0)
 	{
 		if (p0 != null)
@@ -66,20 +68,28 @@ internal partial class Module1
 		}
 	}
 
+
+
 	public static unsafe partial void* _encode_pointer(void* p0)
 	{
 		return (void*)((long)p0 ^ (long)PointerCookie);
 	}
+
+
 
 	public static unsafe partial void* _decode_pointer(void* p0)
 	{
 		return (void*)((long)p0 ^ (long)PointerCookie);
 	}
 
+
+
 	public static unsafe partial void* _encoded_null()
 	{
 		return _encode_pointer(null);
 	}
+
+
 
 	public static partial void _cexit()
 	{

@@ -21,6 +21,8 @@ internal partial class Module1
 		return true;
 	}
 
+
+
 	public static partial void PsockShutdown()
 	{
 		unsafe
