@@ -24,18 +24,18 @@ internal partial class Module1
 
 
 
-	// gk: the per-process part is initialized. gm: the native part is initialized. gv: this
-	// module ran the native start-up, so it runs _cexit. gl: the default-domain part needs
-	// uninitialization. gn: the domains in which the module is started.
-	internal static bool gk;
+	// The parts of the module that are initialized. NativeStartedByModule: this module ran the
+	// native start-up, so it runs _cexit.
+	internal static bool PerProcessInitialized;
 
-	internal static bool gm;
+	internal static bool NativeInitialized;
 
-	internal static bool gv;
+	internal static bool NativeStartedByModule;
 
-	internal static bool gl;
+	internal static bool DefaultDomainInitialized;
 
-	internal static int gn;
+	// The domains in which the module is started.
+	internal static int StartedDomainCount;
 
 	internal static __enative_startup_state __native_startup_state;
 
@@ -45,18 +45,18 @@ internal partial class Module1
 	internal static uint __native_vcclrit_reason = 0xffffffffu;
 
 	// Size, encoded begin and encoded end of the per-process exit list.
-	internal static uint hb;
+	internal static uint __exit_list_size;
 
-	internal static unsafe void** hc;
+	internal static unsafe void** __onexitbegin_m;
 
-	internal static unsafe void** hd;
+	internal static unsafe void** __onexitend_m;
 
 	/// <summary>
-	/// Guards both exit lists; null until vr() creates it.
+	/// Guards both exit lists; null until CreateAtExitLock() creates it.
 	/// </summary>
 	internal static object AtExitLock;
 
-	internal static unsafe void vd(LanguageSupport* t)
+	internal static unsafe void InitializeStages(LanguageSupport* t)
 	{
 		IsDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
 		// The module has no vtables to fix up.
@@ -79,28 +79,28 @@ internal partial class Module1
 
 
 
-	internal static void up()
+	internal static void InitializeDefaultDomain()
 	{
-		if (um() && !gm)
+		if (HasNative() && !NativeInitialized)
 		{
 			// The module has no native initializers of its own to run.
 			__native_startup_state = __enative_startup_state.__initializing;
 			__native_startup_state = __enative_startup_state.__initialized;
-			gv = true;
-			gm = true;
+			NativeStartedByModule = true;
+			NativeInitialized = true;
 		}
-		if (ul() && !gk)
+		if (HasPerProcess() && !PerProcessInitialized)
 		{
 			_initatexit_m();
-			gk = true;
+			PerProcessInitialized = true;
 		}
-		gl = true;
+		DefaultDomainInitialized = true;
 	}
 
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool ul()
+	internal static bool HasPerProcess()
 	{
 		return true;
 	}
@@ -108,25 +108,25 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool um()
+	internal static bool HasNative()
 	{
 		return true;
 	}
 
 
 
-	internal static unsafe void vg()
+	internal static unsafe void UninitializeDefaultDomainIfNeeded()
 	{
 		if (NeedsUninitialization())
 		{
-			gl = false;
+			DefaultDomainInitialized = false;
 			UninitializeDefaultDomain(null);
 		}
 	}
 
 
 
-	internal static void vr()
+	internal static void CreateAtExitLock()
 	{
 		Interlocked.CompareExchange(ref AtExitLock, new object(), null);
 	}
@@ -134,14 +134,14 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool vs()
+	internal static bool HasAtExitLock()
 	{
 		return AtExitLock != null;
 	}
 
 
 
-	internal static unsafe void we(i* t, System.Object value)
+	internal static unsafe void HandleRootAssign(i* t, System.Object value)
 	{
 		*(int*)t = (int)(IntPtr)GCHandle.Alloc(value);
 	}
@@ -181,7 +181,7 @@ internal partial class Module1
 
 	internal static unsafe void _exit_callback()
 	{
-		RunExitList(ref hc, ref hd, ref hb);
+		RunExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size);
 	}
 
 

@@ -352,9 +352,9 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
-		// Initialization is needed when ul() holds and gk is unset, or when um() holds, gm is
-		// unset, and native start-up has not begun.
-		return (((ul() && !gk)                || ((um() && !gm) && (__native_startup_state == 0)))) ? true : false;
+		// Initialization is needed when HasPerProcess() holds and PerProcessInitialized is unset,
+		// or when HasNative() holds, NativeInitialized is unset, and native start-up has not begun.
+		return (((HasPerProcess() && !PerProcessInitialized)                || ((HasNative() && !NativeInitialized) && (__native_startup_state == 0)))) ? true : false;
 	}
 
 
@@ -362,7 +362,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsUninitialization()
 	{
-		return gl;
+		return DefaultDomainInitialized;
 	}
 
 
@@ -419,9 +419,9 @@ internal partial class Module1
 
 	internal static unsafe void InitializeDefaultAppDomain(LanguageSupport* t)
 	{
-		// The message is set first, so a failure inside up() is reported with this text.
+		// The message is set first, so a failure inside InitializeDefaultDomain() is reported with this text.
 		RootAssign((e*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		up();
+		InitializeDefaultDomain();
 	}
 
 
@@ -447,16 +447,16 @@ internal partial class Module1
 	internal static unsafe int UninitializeDefaultDomain(void* cookie)
 	{
 		_exit_callback();
-		gk = false;
-		if (gv)
+		PerProcessInitialized = false;
+		if (NativeStartedByModule)
 		{
 			_cexit();
-			// _cexit runs only while gv is set. Clearing gv and resetting the startup state keeps
-			// a second call from running it again.
+			// _cexit runs only while NativeStartedByModule is set. Clearing it and resetting the
+			// startup state keeps a second call from running it again.
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			gv = false;
+			NativeStartedByModule = false;
 		}
-		gm = false;
+		NativeInitialized = false;
 		return 0;
 	}
 
@@ -473,12 +473,12 @@ internal partial class Module1
 			if (Interlocked.Exchange(ref Uninitialized, 1) == 0)
 			{
 				// The decrement is taken before the exit callbacks run. Only the thread that
-				// brings gn to zero goes on to call vg().
-				bool lastThreadUnloading = Interlocked.Decrement(ref gn) == 0;
+				// brings StartedDomainCount to zero goes on to call UninitializeDefaultDomainIfNeeded().
+				bool lastThreadUnloading = Interlocked.Decrement(ref StartedDomainCount) == 0;
 				_app_exit_callback();
 				if (lastThreadUnloading)
 				{
-					vg();
+					UninitializeDefaultDomainIfNeeded();
 				}
 			}
 		}
@@ -491,11 +491,11 @@ internal partial class Module1
 	{
 		try
 		{
-			bool lastThreadUnloading = Interlocked.Decrement(ref gn) == 0;
+			bool lastThreadUnloading = Interlocked.Decrement(ref StartedDomainCount) == 0;
 			UninitializeAppDomain();
 			if (lastThreadUnloading)
 			{
-				vg();
+				UninitializeDefaultDomainIfNeeded();
 			}
 		}
 		catch (System.Exception ex)
@@ -524,14 +524,14 @@ internal partial class Module1
 			RootAssign((e*)t, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment and the flag sit together in the finally of an empty try. That way an
-			// asynchronous abort cannot fall between them, and Cleanup then decrements gn only
+			// asynchronous abort cannot fall between them, and Cleanup then decrements StartedDomainCount only
 			// when this call actually incremented it.
 			try { } finally
 			{
-				Interlocked.Increment(ref gn);
+				Interlocked.Increment(ref StartedDomainCount);
 				isUnloading = true;
 			}
-			vd(t);
+			InitializeStages(t);
 		}
 		catch (System.Exception ex)
 		{
@@ -619,8 +619,8 @@ internal partial class Module1
 
 	internal static unsafe void RegisterAppDomainExit()
 	{
-		// The address of vw is registered on the per-domain exit list.
-		_atexit_m_appdomain(&vw);
+		// The address of ShutdownSockets is registered on the per-domain exit list.
+		_atexit_m_appdomain(&ShutdownSockets);
 	}
 
 
@@ -629,12 +629,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsAtExitReady()
 	{
-		// vr() is called at most once per check, and the result is re-read from vs() afterwards.
-		if (!vs())
+		// CreateAtExitLock() is called at most once per check, and the result is re-read from
+		// HasAtExitLock() afterwards.
+		if (!HasAtExitLock())
 		{
-			vr();
+			CreateAtExitLock();
 		}
-		return vs();
+		return HasAtExitLock();
 	}
 
 
@@ -650,9 +651,9 @@ internal partial class Module1
 			// is empty, and the pointers are kept encoded, so readers must pass them through
 			// _decode_pointer.
 			IntPtr t = Marshal.AllocHGlobal(32 * sizeof(void*));
-			hc = (void**)_encode_pointer(t.ToPointer());
-			hd = hc;
-			hb = 32u;
+			__onexitbegin_m = (void**)_encode_pointer(t.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32u;
 			rc = 1;
 		}
 		// Returns 1 only when IsAtExitReady succeeded, and 0 otherwise.
@@ -682,7 +683,7 @@ internal partial class Module1
 	internal static unsafe void HandleRootConstruct(i* t, System.Object value)
 	{
 		*(int*)t = 0;
-		we(t, value);
+		HandleRootAssign(t, value);
 	}
 
 
@@ -1547,9 +1548,9 @@ internal partial class Module1
 			// The three words at +8, +12 and +16 are filled in before the call, because their
 			// address (t + 8) is passed to PsockInitialise as the allocator.
 			var psockNew = (otstd.ZInitializer*)((int)t + 8);
-			*(int*)psockNew = tz;
-			*(int*)((int)t + 12) = ua;
-			*(int*)((int)t + 16) = ub;
+			*(int*)psockNew = StdlibAllocateToken;
+			*(int*)((int)t + 12) = StdlibFreeToken;
+			*(int*)((int)t + 16) = StdlibReallocateToken;
 			*(bool*)((int)t + 4) = PsockInitialise(psock.tlspolicy_t.TLSPOLICY_ALLOW, (psock.allocator_t*)psockNew, true);
 		}
 		return *(bool*)((int)t + 4);
@@ -1559,7 +1560,7 @@ internal partial class Module1
 
 	internal static unsafe otstd.ZInitializer* GetInitializer(otstd.fh* t)
 	{
-		return aka();
+		return GetSocketInitializer();
 	}
 
 

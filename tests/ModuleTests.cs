@@ -31,7 +31,7 @@ public unsafe class ModuleTests
 		Assert.DoesNotContain(Progress.State.Undertake, new[] { Module1.InitializedVtables, Module1.InitializedNative, Module1.InitializedPerProcess, Module1.InitializedPerAppDomain });
 		Assert.False(Module1.NeedsInitialization());
 		Assert.NotEqual(0u, Module1.__exit_list_size_app_domain);
-		Assert.NotEqual(0u, Module1.hb);
+		Assert.NotEqual(0u, Module1.__exit_list_size);
 	}
 
 	[Fact]
@@ -53,7 +53,7 @@ public unsafe class ModuleTests
 		Assert.Equal(42, Ran.Count);
 		Assert.Equal("last", Ran[0]);
 		Assert.Equal("first", Ran[41]);
-		Assert.False(Module1.gk || Module1.gm || Module1.gv);
+		Assert.False(Module1.PerProcessInitialized || Module1.NativeInitialized || Module1.NativeStartedByModule);
 		Assert.Equal(__enative_startup_state.__uninitialized, Module1.__native_startup_state);
 		Assert.Equal(1, flushes.Count);
 	}

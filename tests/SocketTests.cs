@@ -13,19 +13,19 @@ public unsafe class SocketTests
 		Assert.True(Module1.PsockAllocator == (psock.allocator_t*)((int)initializer + 8));
 		Assert.Equal(new[] { nameof(Module1.StdlibAllocate), nameof(Module1.StdlibFree), nameof(Module1.StdlibReallocate) },
 			new[] { 8, 12, 16 }.Select(offset => typeof(Module1).Module.ResolveMethod(Native.Word(initializer, offset)).Name));
-		int allocate = Module1.tz;
+		int allocate = Module1.StdlibAllocateToken;
 		try
 		{
-			Module1.tz = 0;
+			Module1.StdlibAllocateToken = 0;
 			Assert.True(Module1.InitializeSockets(initializer));
 			var fresh = (otstd.ZInitializer*)Native.Block(20);
 			Assert.False(Module1.InitializeSockets(fresh));
-			Module1.tz = allocate;
+			Module1.StdlibAllocateToken = allocate;
 			Assert.True(Module1.InitializeSockets(fresh));
 		}
 		finally
 		{
-			Module1.tz = allocate;
+			Module1.StdlibAllocateToken = allocate;
 		}
 	}
 
