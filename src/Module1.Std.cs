@@ -45,7 +45,7 @@ internal partial class Module1
 
 
 
-	internal static unsafe void aao(otstd.v.ZIterator* t, otstd.v.ZIterator* that)
+	internal static unsafe void StringMapIteratorAssign(otstd.v.ZIterator* t, otstd.v.ZIterator* that)
 	{
 		*t = *that;
 	}
@@ -55,7 +55,7 @@ internal partial class Module1
 	/// <summary>
 	/// Copies a list of strings: the strings past the new count are freed, the others assigned.
 	/// </summary>
-	internal static unsafe void ael(otstd.ac* t, otstd.ac* that)
+	internal static unsafe void StringListAssign(otstd.ac* t, otstd.ac* that)
 	{
 		uint count = (uint)(*(int*)((int)that + 12));
 		for (uint n = count; n < (uint)(*(int*)((int)t + 12)); n++)
@@ -79,49 +79,49 @@ internal partial class Module1
 
 
 
-	internal static unsafe void aeo(otstd.bg* t, otstd.bg* that)
+	internal static unsafe void StringMapStackCopy(otstd.bg* t, otstd.bg* that)
 	{
 		StackCopy(t, that);
 	}
 
 
 
-	internal static unsafe void aet(otstd.bh* t, otstd.bh* that)
+	internal static unsafe void ListMapStackCopy(otstd.bh* t, otstd.bh* that)
 	{
 		StackCopy(t, that);
 	}
 
 
 
-	internal static unsafe void aey(otstd.bi* t, otstd.bi* that)
+	internal static unsafe void DataMapStackCopy(otstd.bi* t, otstd.bi* that)
 	{
 		StackCopy(t, that);
 	}
 
 
 
-	internal static unsafe void aes(otstd.bg* pStack, uint nElement)
+	internal static unsafe void StringMapStackResize(otstd.bg* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
 
 
-	internal static unsafe void aex(otstd.bh* pStack, uint nElement)
+	internal static unsafe void ListMapStackResize(otstd.bh* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
 
 
-	internal static unsafe void afc(otstd.bi* pStack, uint nElement)
+	internal static unsafe void DataMapStackResize(otstd.bi* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
 
 
-	internal static unsafe void aij(otstd.dz* pStack, uint nElement)
+	internal static unsafe void PointerStackResize(otstd.dz* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}

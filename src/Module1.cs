@@ -891,8 +891,8 @@ internal partial class Module1
 		if (t != that)
 		{
 			StringAssign((otstd.ZString*)((int)t + 4), (otstd.ZString*)((int)that + 4));
-			// The key is copied by StringAssign and the value at +16 by ael.
-			ael((otstd.ac*)((int)t + 16), (otstd.ac*)((int)that + 16));
+			// The key is copied by StringAssign and the value at +16 by StringListAssign.
+			StringListAssign((otstd.ac*)((int)t + 16), (otstd.ac*)((int)that + 16));
 		}
 		return t;
 	}
@@ -1146,7 +1146,7 @@ internal partial class Module1
 		if (t != that)
 		{
 			StringAssign((otstd.ZString*)((int)t + 4), (otstd.ZString*)((int)that + 4));
-			ael((otstd.ac*)((int)t + 16), (otstd.ac*)((int)that + 16));
+			StringListAssign((otstd.ac*)((int)t + 16), (otstd.ac*)((int)that + 16));
 		}
 		return t;
 	}
@@ -1197,8 +1197,8 @@ internal partial class Module1
 	{
 		if (t != that)
 		{
-			// Self-assignment is skipped, so aeo always gets two different stacks.
-			aeo((otstd.bg*)t, (otstd.bg*)that);
+			// Self-assignment is skipped, so StringMapStackCopy always gets two different stacks.
+			StringMapStackCopy((otstd.bg*)t, (otstd.bg*)that);
 		}
 		return t;
 	}
@@ -1216,9 +1216,9 @@ internal partial class Module1
 
 	internal static unsafe otstd.v.ZElement** StringMapStackEnsure(otstd.bg* pStack, uint nElement)
 	{
-		// The buffer pointer at +4 is read only after aes returns, so any change aes makes to it
-		// is picked up. Swapping these two steps would compute the address from the old value.
-		aes(pStack, nElement + 1u);
+		// The buffer pointer at +4 is read only after StringMapStackResize returns, so any change
+		// it makes is picked up. Swapping these two steps would compute the address from the old value.
+		StringMapStackResize(pStack, nElement + 1u);
 		return (otstd.v.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1228,7 +1228,7 @@ internal partial class Module1
 	{
 		if (t != that)
 		{
-			aet((otstd.bh*)t, (otstd.bh*)that);
+			ListMapStackCopy((otstd.bh*)t, (otstd.bh*)that);
 		}
 		return t;
 	}
@@ -1244,7 +1244,7 @@ internal partial class Module1
 
 	internal static unsafe otstd.ae.ZElement** ListMapStackEnsure(otstd.bh* pStack, uint nElement)
 	{
-		aex(pStack, nElement + 1u);
+		ListMapStackResize(pStack, nElement + 1u);
 		return (otstd.ae.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1254,7 +1254,7 @@ internal partial class Module1
 	{
 		if (t != that)
 		{
-			aey((otstd.bi*)t, (otstd.bi*)that);
+			DataMapStackCopy((otstd.bi*)t, (otstd.bi*)that);
 		}
 		return t;
 	}
@@ -1270,7 +1270,7 @@ internal partial class Module1
 
 	internal static unsafe otstd.al.ZElement** DataMapStackEnsure(otstd.bi* pStack, uint nElement)
 	{
-		afc(pStack, nElement + 1u);
+		DataMapStackResize(pStack, nElement + 1u);
 		return (otstd.al.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1286,7 +1286,7 @@ internal partial class Module1
 
 	internal static unsafe otstd.v.ZElement** StringMapStackReserve(otstd.bg* pStack, uint nElement)
 	{
-		aes(pStack, nElement + 1u);
+		StringMapStackResize(pStack, nElement + 1u);
 		return (otstd.v.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1301,7 +1301,7 @@ internal partial class Module1
 
 	internal static unsafe otstd.ae.ZElement** ListMapStackReserve(otstd.bh* pStack, uint nElement)
 	{
-		aex(pStack, nElement + 1u);
+		ListMapStackResize(pStack, nElement + 1u);
 		return (otstd.ae.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1316,7 +1316,7 @@ internal partial class Module1
 
 	internal static unsafe otstd.al.ZElement** DataMapStackReserve(otstd.bi* pStack, uint nElement)
 	{
-		afc(pStack, nElement + 1u);
+		DataMapStackResize(pStack, nElement + 1u);
 		return (otstd.al.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1445,7 +1445,7 @@ internal partial class Module1
 
 	internal static unsafe uint** PointerStackEnsure(otstd.dz* pStack, uint nElement)
 	{
-		aij(pStack, nElement + 1u);
+		PointerStackResize(pStack, nElement + 1u);
 		return (uint**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1467,7 +1467,7 @@ internal partial class Module1
 
 	internal static unsafe uint** PointerStackReserve(otstd.dz* pStack, uint nElement)
 	{
-		aij(pStack, nElement + 1u);
+		PointerStackResize(pStack, nElement + 1u);
 		return (uint**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
@@ -1516,7 +1516,7 @@ internal partial class Module1
 		if (t != that)
 		{
 			// Only the inner iterator at +4 is copied, and self-assignment is skipped.
-			aao((otstd.v.ZIterator*)((int)t + 4), (otstd.v.ZIterator*)((int)that + 4));
+			StringMapIteratorAssign((otstd.v.ZIterator*)((int)t + 4), (otstd.v.ZIterator*)((int)that + 4));
 		}
 		return t;
 	}
