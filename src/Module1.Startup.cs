@@ -141,7 +141,7 @@ internal partial class Module1
 
 
 
-	internal static unsafe void HandleRootAssign(i* t, System.Object value)
+	internal static unsafe void HandleRootAssign(HandleRoot* t, System.Object value)
 	{
 		*(int*)t = (int)(IntPtr)GCHandle.Alloc(value);
 	}

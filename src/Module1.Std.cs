@@ -45,7 +45,7 @@ internal partial class Module1
 
 
 
-	internal static unsafe void StringMapIteratorAssign(otstd.v.ZIterator* t, otstd.v.ZIterator* that)
+	internal static unsafe void StringMapIteratorAssign(otstd.ZStringMap.ZIterator* t, otstd.ZStringMap.ZIterator* that)
 	{
 		*t = *that;
 	}
@@ -55,7 +55,7 @@ internal partial class Module1
 	/// <summary>
 	/// Copies a list of strings: the strings past the new count are freed, the others assigned.
 	/// </summary>
-	internal static unsafe void StringListAssign(otstd.ac* t, otstd.ac* that)
+	internal static unsafe void StringListAssign(otstd.ZStringList* t, otstd.ZStringList* that)
 	{
 		uint count = (uint)(*(int*)((int)that + 12));
 		for (uint n = count; n < (uint)(*(int*)((int)t + 12)); n++)
@@ -72,56 +72,56 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.ZString* ListString(otstd.ac* pList, uint nElement)
+	internal static unsafe otstd.ZString* ListString(otstd.ZStringList* pList, uint nElement)
 	{
 		return (otstd.ZString*)((int)(nElement * 12u) + *(int*)((int)pList + 4));
 	}
 
 
 
-	internal static unsafe void StringMapStackCopy(otstd.bg* t, otstd.bg* that)
+	internal static unsafe void StringMapStackCopy(otstd.ZStringMapStackBase* t, otstd.ZStringMapStackBase* that)
 	{
 		StackCopy(t, that);
 	}
 
 
 
-	internal static unsafe void ListMapStackCopy(otstd.bh* t, otstd.bh* that)
+	internal static unsafe void ListMapStackCopy(otstd.ZListMapStackBase* t, otstd.ZListMapStackBase* that)
 	{
 		StackCopy(t, that);
 	}
 
 
 
-	internal static unsafe void DataMapStackCopy(otstd.bi* t, otstd.bi* that)
+	internal static unsafe void DataMapStackCopy(otstd.ZDataMapStackBase* t, otstd.ZDataMapStackBase* that)
 	{
 		StackCopy(t, that);
 	}
 
 
 
-	internal static unsafe void StringMapStackResize(otstd.bg* pStack, uint nElement)
+	internal static unsafe void StringMapStackResize(otstd.ZStringMapStackBase* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
 
 
-	internal static unsafe void ListMapStackResize(otstd.bh* pStack, uint nElement)
+	internal static unsafe void ListMapStackResize(otstd.ZListMapStackBase* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
 
 
-	internal static unsafe void DataMapStackResize(otstd.bi* pStack, uint nElement)
+	internal static unsafe void DataMapStackResize(otstd.ZDataMapStackBase* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}
 
 
 
-	internal static unsafe void PointerStackResize(otstd.dz* pStack, uint nElement)
+	internal static unsafe void PointerStackResize(otstd.ZPointerStack* pStack, uint nElement)
 	{
 		StackResize(pStack, nElement, 4u);
 	}

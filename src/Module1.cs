@@ -41,7 +41,7 @@ internal partial class Module1
 	internal static uint __exit_list_size_app_domain;
 
 	[FixedAddressValueType]
-	internal static i UnloadRoot;
+	internal static HandleRoot UnloadRoot;
 
 	[FixedAddressValueType]
 	internal static unsafe void** __onexitbegin_app_domain;
@@ -420,7 +420,7 @@ internal partial class Module1
 	internal static unsafe void InitializeDefaultAppDomain(LanguageSupport* t)
 	{
 		// The message is set first, so a failure inside InitializeDefaultDomain() is reported with this text.
-		RootAssign((e*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		RootAssign((StringRoot*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		InitializeDefaultDomain();
 	}
 
@@ -431,7 +431,7 @@ internal partial class Module1
 	{
 		// The message is set before registering, so a failure while hooking unload events reports
 		// this text.
-		RootAssign((e*)t, "The C++ module failed to load during registration for the unload events.\n");
+		RootAssign((StringRoot*)t, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new EventHandler(DomainUnload));
 	}
 
@@ -521,7 +521,7 @@ internal partial class Module1
 		{
 			// The message is set before any work, so whatever fails below is reported by
 			// ThrowModuleLoadException through RootGet.
-			RootAssign((e*)t, "The C++ module failed to load.\n");
+			RootAssign((StringRoot*)t, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment and the flag sit together in the finally of an empty try. That way an
 			// asynchronous abort cannot fall between them, and Cleanup then decrements StartedDomainCount only
@@ -541,7 +541,7 @@ internal partial class Module1
 			{
 				Cleanup(t, ex);
 			}
-			ThrowModuleLoadException(RootGet((e*)t), ex);
+			ThrowModuleLoadException(RootGet((StringRoot*)t), ex);
 		}
 		catch
 		{
@@ -549,7 +549,7 @@ internal partial class Module1
 			{
 				Cleanup(t, null);
 			}
-			ThrowModuleLoadException(RootGet((e*)t), null);
+			ThrowModuleLoadException(RootGet((StringRoot*)t), null);
 		}
 	}
 
@@ -557,7 +557,7 @@ internal partial class Module1
 
 	internal static unsafe LanguageSupport* LanguageSupportConstruct(LanguageSupport* t)
 	{
-		RootConstruct((e*)t);
+		RootConstruct((StringRoot*)t);
 		return t;
 	}
 
@@ -565,13 +565,13 @@ internal partial class Module1
 
 	internal static unsafe void LanguageSupportDestruct(LanguageSupport* t)
 	{
-		RootDestruct((e*)t);
+		RootDestruct((StringRoot*)t);
 	}
 
 
 
 	[DebuggerStepThrough()]
-	internal static unsafe e* RootConstruct(e* t)
+	internal static unsafe StringRoot* RootConstruct(StringRoot* t)
 	{
 		// The int value of a GCHandle is kept in the first four bytes of native memory, which
 		// keeps a managed string reachable from there. The handle starts with a null target, so
@@ -584,7 +584,7 @@ internal partial class Module1
 
 
 	[DebuggerStepThrough()]
-	internal static unsafe void RootDestruct(e* t)
+	internal static unsafe void RootDestruct(StringRoot* t)
 	{
 		var handle = new IntPtr(*(int*)t);
 		var gCHandle = (GCHandle)handle;
@@ -597,7 +597,7 @@ internal partial class Module1
 
 
 	[DebuggerStepThrough()]
-	internal static unsafe e* RootAssign(e* t, System.String text)
+	internal static unsafe StringRoot* RootAssign(StringRoot* t, System.String text)
 	{
 		var handle = new IntPtr(*(int*)t);
 		var gCHandle = (GCHandle)handle;
@@ -608,7 +608,7 @@ internal partial class Module1
 
 
 
-	internal static unsafe System.String RootGet(e* t)
+	internal static unsafe System.String RootGet(StringRoot* t)
 	{
 		var handle = new IntPtr(*(int*)t);
 		var gCHandle = (GCHandle)handle;
@@ -680,7 +680,7 @@ internal partial class Module1
 
 
 	[DebuggerStepThrough()]
-	internal static unsafe void HandleRootConstruct(i* t, System.Object value)
+	internal static unsafe void HandleRootConstruct(HandleRoot* t, System.Object value)
 	{
 		*(int*)t = 0;
 		HandleRootAssign(t, value);
@@ -689,7 +689,7 @@ internal partial class Module1
 
 
 	[DebuggerStepThrough()]
-	internal static unsafe System.ValueType HandleRootGet(i* t)
+	internal static unsafe System.ValueType HandleRootGet(HandleRoot* t)
 	{
 		// A stored 0 means no handle and yields null. Otherwise the GCHandle is returned boxed.
 		uint num = (uint)(*(int*)t);
@@ -786,7 +786,7 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool StringMapIteratorAtEnd(otstd.v.ZIterator* pIterator)
+	internal static unsafe bool StringMapIteratorAtEnd(otstd.ZStringMap.ZIterator* pIterator)
 	{
 		// The element pointer at +8 is zero past the last element. AtEnd and Valid always give
 		// opposite answers.
@@ -796,24 +796,24 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool StringMapIteratorValid(otstd.v.ZIterator* pIterator)
+	internal static unsafe bool StringMapIteratorValid(otstd.ZStringMap.ZIterator* pIterator)
 	{
 		return (*(int*)((int)pIterator + 8) == 0) ? false : true;
 	}
 
 
 
-	internal static unsafe otstd.x* StringMapIteratorValue(otstd.v.ZIterator* pIterator)
+	internal static unsafe otstd.ZStringPair* StringMapIteratorValue(otstd.ZStringMap.ZIterator* pIterator)
 	{
 		// The stored value starts 16 bytes into the element, after the links at +4 and +8 and the
 		// colour at +12.
-		return (otstd.x*)((int)((otstd.v.ZElement*)(*(int*)((int)pIterator + 8))) + 16);
+		return (otstd.ZStringPair*)((int)((otstd.ZStringMap.ZElement*)(*(int*)((int)pIterator + 8))) + 16);
 	}
 
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ListMapIteratorAtEnd(otstd.ae.ZIterator* pIterator)
+	internal static unsafe bool ListMapIteratorAtEnd(otstd.ZListMap.ZIterator* pIterator)
 	{
 		return (*(int*)((int)pIterator + 8) == 0) ? true : false;
 	}
@@ -821,22 +821,22 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ListMapIteratorValid(otstd.ae.ZIterator* pIterator)
+	internal static unsafe bool ListMapIteratorValid(otstd.ZListMap.ZIterator* pIterator)
 	{
 		return (*(int*)((int)pIterator + 8) == 0) ? false : true;
 	}
 
 
 
-	internal static unsafe otstd.ag* ListMapIteratorValue(otstd.ae.ZIterator* pIterator)
+	internal static unsafe otstd.ZListPair* ListMapIteratorValue(otstd.ZListMap.ZIterator* pIterator)
 	{
-		return (otstd.ag*)((int)((otstd.ae.ZElement*)(*(int*)((int)pIterator + 8))) + 16);
+		return (otstd.ZListPair*)((int)((otstd.ZListMap.ZElement*)(*(int*)((int)pIterator + 8))) + 16);
 	}
 
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool DataMapIteratorAtEnd(otstd.al.ZIterator* pIterator)
+	internal static unsafe bool DataMapIteratorAtEnd(otstd.ZDataMap.ZIterator* pIterator)
 	{
 		return (*(int*)((int)pIterator + 8) == 0) ? true : false;
 	}
@@ -844,21 +844,21 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool DataMapIteratorValid(otstd.al.ZIterator* pIterator)
+	internal static unsafe bool DataMapIteratorValid(otstd.ZDataMap.ZIterator* pIterator)
 	{
 		return (*(int*)((int)pIterator + 8) == 0) ? false : true;
 	}
 
 
 
-	internal static unsafe otstd.an* DataMapIteratorValue(otstd.al.ZIterator* pIterator)
+	internal static unsafe otstd.ZDataPair* DataMapIteratorValue(otstd.ZDataMap.ZIterator* pIterator)
 	{
-		return (otstd.an*)((int)((otstd.al.ZElement*)(*(int*)((int)pIterator + 8))) + 16);
+		return (otstd.ZDataPair*)((int)((otstd.ZDataMap.ZElement*)(*(int*)((int)pIterator + 8))) + 16);
 	}
 
 
 
-	internal static unsafe otstd.x* StringPairAssign(otstd.x* t, otstd.x* that)
+	internal static unsafe otstd.ZStringPair* StringPairAssign(otstd.ZStringPair* t, otstd.ZStringPair* that)
 	{
 		if (t != that)
 		{
@@ -872,48 +872,48 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.ZString* StringPairKey(otstd.x* t)
+	internal static unsafe otstd.ZString* StringPairKey(otstd.ZStringPair* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.ZString* StringPairValue(otstd.x* t)
+	internal static unsafe otstd.ZString* StringPairValue(otstd.ZStringPair* t)
 	{
 		return (otstd.ZString*)((int)t + 16);
 	}
 
 
 
-	internal static unsafe otstd.ag* ListPairAssign(otstd.ag* t, otstd.ag* that)
+	internal static unsafe otstd.ZListPair* ListPairAssign(otstd.ZListPair* t, otstd.ZListPair* that)
 	{
 		if (t != that)
 		{
 			StringAssign((otstd.ZString*)((int)t + 4), (otstd.ZString*)((int)that + 4));
 			// The key is copied by StringAssign and the value at +16 by StringListAssign.
-			StringListAssign((otstd.ac*)((int)t + 16), (otstd.ac*)((int)that + 16));
+			StringListAssign((otstd.ZStringList*)((int)t + 16), (otstd.ZStringList*)((int)that + 16));
 		}
 		return t;
 	}
 
 
 
-	internal static unsafe otstd.ZString* ListPairKey(otstd.ag* t)
+	internal static unsafe otstd.ZString* ListPairKey(otstd.ZListPair* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.ac* ListPairValue(otstd.ag* t)
+	internal static unsafe otstd.ZStringList* ListPairValue(otstd.ZListPair* t)
 	{
-		return (otstd.ac*)((int)t + 16);
+		return (otstd.ZStringList*)((int)t + 16);
 	}
 
 
 
-	internal static unsafe otstd.an* DataPairAssign(otstd.an* t, otstd.an* that)
+	internal static unsafe otstd.ZDataPair* DataPairAssign(otstd.ZDataPair* t, otstd.ZDataPair* that)
 	{
 		if (t != that)
 		{
@@ -925,21 +925,21 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.ZString* DataPairKey(otstd.an* t)
+	internal static unsafe otstd.ZString* DataPairKey(otstd.ZDataPair* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otmetrics.ZMetric.IStoredData** DataPairValue(otstd.an* t)
+	internal static unsafe otmetrics.ZMetric.IStoredData** DataPairValue(otstd.ZDataPair* t)
 	{
 		return (otmetrics.ZMetric.IStoredData**)((int)t + 16);
 	}
 
 
 
-	internal static unsafe uint StringMapStackCount(otstd.bg* pStack)
+	internal static unsafe uint StringMapStackCount(otstd.ZStringMapStackBase* pStack)
 	{
 		// The element count is kept at +12, next to the buffer pointer at +4.
 		return (uint)(*(int*)((int)pStack + 12));
@@ -947,35 +947,35 @@ internal partial class Module1
 
 
 
-	internal static unsafe uint ListMapStackCount(otstd.bh* pStack)
+	internal static unsafe uint ListMapStackCount(otstd.ZListMapStackBase* pStack)
 	{
 		return (uint)(*(int*)((int)pStack + 12));
 	}
 
 
 
-	internal static unsafe uint DataMapStackCount(otstd.bi* pStack)
+	internal static unsafe uint DataMapStackCount(otstd.ZDataMapStackBase* pStack)
 	{
 		return (uint)(*(int*)((int)pStack + 12));
 	}
 
 
 
-	internal static unsafe otstd.v.EColour StringMapColour(otstd.v* __this, otstd.v.ZElement* pElement)
+	internal static unsafe otstd.ZStringMap.EColour StringMapColour(otstd.ZStringMap* __this, otstd.ZStringMap.ZElement* pElement)
 	{
 		// A null element counts as black, so missing children need no special case in the colour
 		// checks.
-		return (pElement != null) ? (otstd.v.EColour)(*(int*)((int)pElement + 12)) : otstd.v.EColour.eBlack;
+		return (pElement != null) ? (otstd.ZStringMap.EColour)(*(int*)((int)pElement + 12)) : otstd.ZStringMap.EColour.eBlack;
 	}
 
 
 
-	internal static unsafe void StringMapRotateLeft(otstd.v* __this, otstd.v.ZElement* pX, otstd.v.ZElement* pXParent)
+	internal static unsafe void StringMapRotateLeft(otstd.ZStringMap* __this, otstd.ZStringMap.ZElement* pX, otstd.ZStringMap.ZElement* pXParent)
 	{
 		// Elements hold no parent link, so the caller supplies pXParent, with null meaning pX is
 		// the root at __this + 4. Links are left at +4 and right at +8, and pX must have a right
 		// child. Afterwards pY takes pX's place and pX becomes pY's left child.
-		var pY = (otstd.v.ZElement*)(*(int*)((int)pX + 8));
+		var pY = (otstd.ZStringMap.ZElement*)(*(int*)((int)pX + 8));
 		*(int*)((int)pX + 8) = *(int*)((int)pY + 4);
 		if (pXParent == null)
 		{
@@ -994,11 +994,11 @@ internal partial class Module1
 
 
 
-	internal static unsafe void StringMapRotateRight(otstd.v* __this, otstd.v.ZElement* pY, otstd.v.ZElement* pYParent)
+	internal static unsafe void StringMapRotateRight(otstd.ZStringMap* __this, otstd.ZStringMap.ZElement* pY, otstd.ZStringMap.ZElement* pYParent)
 	{
 		// Mirror of the left rotation. pY must have a left child, which becomes the subtree root
 		// with pY as its right child.
-		var pX = (otstd.v.ZElement*)(*(int*)((int)pY + 4));
+		var pX = (otstd.ZStringMap.ZElement*)(*(int*)((int)pY + 4));
 		*(int*)((int)pY + 4) = *(int*)((int)pX + 8);
 		if (pYParent == null)
 		{
@@ -1017,16 +1017,16 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.ae.EColour ListMapColour(otstd.ae* __this, otstd.ae.ZElement* pElement)
+	internal static unsafe otstd.ZListMap.EColour ListMapColour(otstd.ZListMap* __this, otstd.ZListMap.ZElement* pElement)
 	{
-		return (pElement != null) ? (otstd.ae.EColour)(*(int*)((int)pElement + 12)) : otstd.ae.EColour.eBlack;
+		return (pElement != null) ? (otstd.ZListMap.EColour)(*(int*)((int)pElement + 12)) : otstd.ZListMap.EColour.eBlack;
 	}
 
 
 
-	internal static unsafe void ListMapRotateLeft(otstd.ae* __this, otstd.ae.ZElement* pX, otstd.ae.ZElement* pXParent)
+	internal static unsafe void ListMapRotateLeft(otstd.ZListMap* __this, otstd.ZListMap.ZElement* pX, otstd.ZListMap.ZElement* pXParent)
 	{
-		var pY = (otstd.ae.ZElement*)(*(int*)((int)pX + 8));
+		var pY = (otstd.ZListMap.ZElement*)(*(int*)((int)pX + 8));
 		*(int*)((int)pX + 8) = *(int*)((int)pY + 4);
 		if (pXParent == null)
 		{
@@ -1045,9 +1045,9 @@ internal partial class Module1
 
 
 
-	internal static unsafe void ListMapRotateRight(otstd.ae* __this, otstd.ae.ZElement* pY, otstd.ae.ZElement* pYParent)
+	internal static unsafe void ListMapRotateRight(otstd.ZListMap* __this, otstd.ZListMap.ZElement* pY, otstd.ZListMap.ZElement* pYParent)
 	{
-		var pX = (otstd.ae.ZElement*)(*(int*)((int)pY + 4));
+		var pX = (otstd.ZListMap.ZElement*)(*(int*)((int)pY + 4));
 		*(int*)((int)pY + 4) = *(int*)((int)pX + 8);
 		if (pYParent == null)
 		{
@@ -1066,16 +1066,16 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.al.EColour DataMapColour(otstd.al* __this, otstd.al.ZElement* pElement)
+	internal static unsafe otstd.ZDataMap.EColour DataMapColour(otstd.ZDataMap* __this, otstd.ZDataMap.ZElement* pElement)
 	{
-		return (pElement != null) ? (otstd.al.EColour)(*(int*)((int)pElement + 12)) : otstd.al.EColour.eBlack;
+		return (pElement != null) ? (otstd.ZDataMap.EColour)(*(int*)((int)pElement + 12)) : otstd.ZDataMap.EColour.eBlack;
 	}
 
 
 
-	internal static unsafe void DataMapRotateLeft(otstd.al* __this, otstd.al.ZElement* pX, otstd.al.ZElement* pXParent)
+	internal static unsafe void DataMapRotateLeft(otstd.ZDataMap* __this, otstd.ZDataMap.ZElement* pX, otstd.ZDataMap.ZElement* pXParent)
 	{
-		var pY = (otstd.al.ZElement*)(*(int*)((int)pX + 8));
+		var pY = (otstd.ZDataMap.ZElement*)(*(int*)((int)pX + 8));
 		*(int*)((int)pX + 8) = *(int*)((int)pY + 4);
 		if (pXParent == null)
 		{
@@ -1094,9 +1094,9 @@ internal partial class Module1
 
 
 
-	internal static unsafe void DataMapRotateRight(otstd.al* __this, otstd.al.ZElement* pY, otstd.al.ZElement* pYParent)
+	internal static unsafe void DataMapRotateRight(otstd.ZDataMap* __this, otstd.ZDataMap.ZElement* pY, otstd.ZDataMap.ZElement* pYParent)
 	{
-		var pX = (otstd.al.ZElement*)(*(int*)((int)pY + 4));
+		var pX = (otstd.ZDataMap.ZElement*)(*(int*)((int)pY + 4));
 		*(int*)((int)pY + 4) = *(int*)((int)pX + 8);
 		if (pYParent == null)
 		{
@@ -1115,7 +1115,7 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.aq* StringEntryAssign(otstd.aq* t, otstd.aq* that)
+	internal static unsafe otstd.ZStringEntry* StringEntryAssign(otstd.ZStringEntry* t, otstd.ZStringEntry* that)
 	{
 		if (t != that)
 		{
@@ -1127,47 +1127,47 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.ZString* StringEntryKey(otstd.aq* t)
+	internal static unsafe otstd.ZString* StringEntryKey(otstd.ZStringEntry* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.ZString* StringEntryValue(otstd.aq* t)
+	internal static unsafe otstd.ZString* StringEntryValue(otstd.ZStringEntry* t)
 	{
 		return (otstd.ZString*)((int)t + 16);
 	}
 
 
 
-	internal static unsafe otstd.au* ListEntryAssign(otstd.au* t, otstd.au* that)
+	internal static unsafe otstd.ZListEntry* ListEntryAssign(otstd.ZListEntry* t, otstd.ZListEntry* that)
 	{
 		if (t != that)
 		{
 			StringAssign((otstd.ZString*)((int)t + 4), (otstd.ZString*)((int)that + 4));
-			StringListAssign((otstd.ac*)((int)t + 16), (otstd.ac*)((int)that + 16));
+			StringListAssign((otstd.ZStringList*)((int)t + 16), (otstd.ZStringList*)((int)that + 16));
 		}
 		return t;
 	}
 
 
 
-	internal static unsafe otstd.ZString* ListEntryKey(otstd.au* t)
+	internal static unsafe otstd.ZString* ListEntryKey(otstd.ZListEntry* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.ac* ListEntryValue(otstd.au* t)
+	internal static unsafe otstd.ZStringList* ListEntryValue(otstd.ZListEntry* t)
 	{
-		return (otstd.ac*)((int)t + 16);
+		return (otstd.ZStringList*)((int)t + 16);
 	}
 
 
 
-	internal static unsafe otstd.ax* DataEntryAssign(otstd.ax* t, otstd.ax* that)
+	internal static unsafe otstd.ZDataEntry* DataEntryAssign(otstd.ZDataEntry* t, otstd.ZDataEntry* that)
 	{
 		if (t != that)
 		{
@@ -1179,172 +1179,172 @@ internal partial class Module1
 
 
 
-	internal static unsafe otstd.ZString* DataEntryKey(otstd.ax* t)
+	internal static unsafe otstd.ZString* DataEntryKey(otstd.ZDataEntry* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otmetrics.ZMetric.IStoredData** DataEntryValue(otstd.ax* t)
+	internal static unsafe otmetrics.ZMetric.IStoredData** DataEntryValue(otstd.ZDataEntry* t)
 	{
 		return (otmetrics.ZMetric.IStoredData**)((int)t + 16);
 	}
 
 
 
-	internal static unsafe otstd.ba* StringMapStackAssign(otstd.ba* t, otstd.ba* that)
+	internal static unsafe otstd.ZStringMapStack* StringMapStackAssign(otstd.ZStringMapStack* t, otstd.ZStringMapStack* that)
 	{
 		if (t != that)
 		{
 			// Self-assignment is skipped, so StringMapStackCopy always gets two different stacks.
-			StringMapStackCopy((otstd.bg*)t, (otstd.bg*)that);
+			StringMapStackCopy((otstd.ZStringMapStackBase*)t, (otstd.ZStringMapStackBase*)that);
 		}
 		return t;
 	}
 
 
 
-	internal static unsafe otstd.v.ZElement** StringMapStackFromTop(otstd.ba* pStack, uint nIndex)
+	internal static unsafe otstd.ZStringMap.ZElement** StringMapStackFromTop(otstd.ZStringMapStack* pStack, uint nIndex)
 	{
 		// Index 0 is the top: the slot is (count - nIndex - 1) from the buffer at +4, with count
 		// at +12. For example, count 5 and nIndex 0 gives slot 4, which is byte offset 16.
-		return (otstd.v.ZElement**)((((*(int*)((int)pStack + 12)) - (int)nIndex) * 4 + *(int*)((int)pStack + 4)) - 4);
+		return (otstd.ZStringMap.ZElement**)((((*(int*)((int)pStack + 12)) - (int)nIndex) * 4 + *(int*)((int)pStack + 4)) - 4);
 	}
 
 
 
-	internal static unsafe otstd.v.ZElement** StringMapStackEnsure(otstd.bg* pStack, uint nElement)
+	internal static unsafe otstd.ZStringMap.ZElement** StringMapStackEnsure(otstd.ZStringMapStackBase* pStack, uint nElement)
 	{
 		// The buffer pointer at +4 is read only after StringMapStackResize returns, so any change
 		// it makes is picked up. Swapping these two steps would compute the address from the old value.
 		StringMapStackResize(pStack, nElement + 1u);
-		return (otstd.v.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZStringMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.bb* ListMapStackAssign(otstd.bb* t, otstd.bb* that)
+	internal static unsafe otstd.ZListMapStack* ListMapStackAssign(otstd.ZListMapStack* t, otstd.ZListMapStack* that)
 	{
 		if (t != that)
 		{
-			ListMapStackCopy((otstd.bh*)t, (otstd.bh*)that);
+			ListMapStackCopy((otstd.ZListMapStackBase*)t, (otstd.ZListMapStackBase*)that);
 		}
 		return t;
 	}
 
 
 
-	internal static unsafe otstd.ae.ZElement** ListMapStackFromTop(otstd.bb* pStack, uint nIndex)
+	internal static unsafe otstd.ZListMap.ZElement** ListMapStackFromTop(otstd.ZListMapStack* pStack, uint nIndex)
 	{
-		return (otstd.ae.ZElement**)((((*(int*)((int)pStack + 12)) - (int)nIndex) * 4 + *(int*)((int)pStack + 4)) - 4);
+		return (otstd.ZListMap.ZElement**)((((*(int*)((int)pStack + 12)) - (int)nIndex) * 4 + *(int*)((int)pStack + 4)) - 4);
 	}
 
 
 
-	internal static unsafe otstd.ae.ZElement** ListMapStackEnsure(otstd.bh* pStack, uint nElement)
+	internal static unsafe otstd.ZListMap.ZElement** ListMapStackEnsure(otstd.ZListMapStackBase* pStack, uint nElement)
 	{
 		ListMapStackResize(pStack, nElement + 1u);
-		return (otstd.ae.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZListMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.bc* DataMapStackAssign(otstd.bc* t, otstd.bc* that)
+	internal static unsafe otstd.ZDataMapStack* DataMapStackAssign(otstd.ZDataMapStack* t, otstd.ZDataMapStack* that)
 	{
 		if (t != that)
 		{
-			DataMapStackCopy((otstd.bi*)t, (otstd.bi*)that);
+			DataMapStackCopy((otstd.ZDataMapStackBase*)t, (otstd.ZDataMapStackBase*)that);
 		}
 		return t;
 	}
 
 
 
-	internal static unsafe otstd.al.ZElement** DataMapStackFromTop(otstd.bc* pStack, uint nIndex)
+	internal static unsafe otstd.ZDataMap.ZElement** DataMapStackFromTop(otstd.ZDataMapStack* pStack, uint nIndex)
 	{
-		return (otstd.al.ZElement**)((((*(int*)((int)pStack + 12)) - (int)nIndex) * 4 + *(int*)((int)pStack + 4)) - 4);
+		return (otstd.ZDataMap.ZElement**)((((*(int*)((int)pStack + 12)) - (int)nIndex) * 4 + *(int*)((int)pStack + 4)) - 4);
 	}
 
 
 
-	internal static unsafe otstd.al.ZElement** DataMapStackEnsure(otstd.bi* pStack, uint nElement)
+	internal static unsafe otstd.ZDataMap.ZElement** DataMapStackEnsure(otstd.ZDataMapStackBase* pStack, uint nElement)
 	{
 		DataMapStackResize(pStack, nElement + 1u);
-		return (otstd.al.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZDataMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.v.ZElement** StringMapStackElement(otstd.bg* pStack, uint nElement)
+	internal static unsafe otstd.ZStringMap.ZElement** StringMapStackElement(otstd.ZStringMapStackBase* pStack, uint nElement)
 	{
 		// No growth happens here, so nElement must already lie within the buffer.
-		return (otstd.v.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZStringMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.v.ZElement** StringMapStackReserve(otstd.bg* pStack, uint nElement)
+	internal static unsafe otstd.ZStringMap.ZElement** StringMapStackReserve(otstd.ZStringMapStackBase* pStack, uint nElement)
 	{
 		StringMapStackResize(pStack, nElement + 1u);
-		return (otstd.v.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZStringMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.ae.ZElement** ListMapStackElement(otstd.bh* pStack, uint nElement)
+	internal static unsafe otstd.ZListMap.ZElement** ListMapStackElement(otstd.ZListMapStackBase* pStack, uint nElement)
 	{
-		return (otstd.ae.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZListMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.ae.ZElement** ListMapStackReserve(otstd.bh* pStack, uint nElement)
+	internal static unsafe otstd.ZListMap.ZElement** ListMapStackReserve(otstd.ZListMapStackBase* pStack, uint nElement)
 	{
 		ListMapStackResize(pStack, nElement + 1u);
-		return (otstd.ae.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZListMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.al.ZElement** DataMapStackElement(otstd.bi* pStack, uint nElement)
+	internal static unsafe otstd.ZDataMap.ZElement** DataMapStackElement(otstd.ZDataMapStackBase* pStack, uint nElement)
 	{
-		return (otstd.al.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZDataMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.al.ZElement** DataMapStackReserve(otstd.bi* pStack, uint nElement)
+	internal static unsafe otstd.ZDataMap.ZElement** DataMapStackReserve(otstd.ZDataMapStackBase* pStack, uint nElement)
 	{
 		DataMapStackResize(pStack, nElement + 1u);
-		return (otstd.al.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZDataMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.v.ZElement** StringMapStackConstElement(otstd.bg* pStack, uint nElement)
+	internal static unsafe otstd.ZStringMap.ZElement** StringMapStackConstElement(otstd.ZStringMapStackBase* pStack, uint nElement)
 	{
-		return (otstd.v.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZStringMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.ae.ZElement** ListMapStackConstElement(otstd.bh* pStack, uint nElement)
+	internal static unsafe otstd.ZListMap.ZElement** ListMapStackConstElement(otstd.ZListMapStackBase* pStack, uint nElement)
 	{
-		return (otstd.ae.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZListMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe otstd.al.ZElement** DataMapStackConstElement(otstd.bi* pStack, uint nElement)
+	internal static unsafe otstd.ZDataMap.ZElement** DataMapStackConstElement(otstd.ZDataMapStackBase* pStack, uint nElement)
 	{
-		return (otstd.al.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
+		return (otstd.ZDataMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsValid(otmetrics.ZMetric.l* pThis)
+	internal static unsafe bool IsValid(otmetrics.ZMetric.ZStringData* pThis)
 	{
 		// Valid only when the string at +4 has a character buffer. The other metric kinds shown
 		// here always report valid.
@@ -1386,7 +1386,7 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsValid(otmetrics.ZMetric.l* pThis, otstd.ZString* pString)
+	internal static unsafe bool IsValid(otmetrics.ZMetric.ZStringData* pThis, otstd.ZString* pString)
 	{
 		// The candidate string is checked the same way: a null character buffer is rejected.
 		return (StringChars(pString) == null) ? false : true;
@@ -1427,7 +1427,7 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool KeyEquals(otstd.z* __this, otstd.x* v1, otstd.x* v2)
+	internal static unsafe bool KeyEquals(otstd.ZKeyComparer* __this, otstd.ZStringPair* v1, otstd.ZStringPair* v2)
 	{
 		// Only keys are compared. Entries with equal keys but different values count as equal.
 		return StringEquals((otstd.ZString*)((int)v1 + 4), (otstd.ZString*)((int)v2 + 4));
@@ -1436,14 +1436,14 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool KeyLess(otstd.z* __this, otstd.x* v1, otstd.x* v2)
+	internal static unsafe bool KeyLess(otstd.ZKeyComparer* __this, otstd.ZStringPair* v1, otstd.ZStringPair* v2)
 	{
 		return StringLess((otstd.ZString*)((int)v1 + 4), (otstd.ZString*)((int)v2 + 4));
 	}
 
 
 
-	internal static unsafe uint** PointerStackEnsure(otstd.dz* pStack, uint nElement)
+	internal static unsafe uint** PointerStackEnsure(otstd.ZPointerStack* pStack, uint nElement)
 	{
 		PointerStackResize(pStack, nElement + 1u);
 		return (uint**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
@@ -1451,21 +1451,21 @@ internal partial class Module1
 
 
 
-	internal static unsafe uint** PointerStackElement(otstd.dz* pStack, uint nElement)
+	internal static unsafe uint** PointerStackElement(otstd.ZPointerStack* pStack, uint nElement)
 	{
 		return (uint**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
 
 
 
-	internal static unsafe uint PointerStackCount(otstd.dz* pStack)
+	internal static unsafe uint PointerStackCount(otstd.ZPointerStack* pStack)
 	{
 		return (uint)(*(int*)((int)pStack + 12));
 	}
 
 
 
-	internal static unsafe uint** PointerStackReserve(otstd.dz* pStack, uint nElement)
+	internal static unsafe uint** PointerStackReserve(otstd.ZPointerStack* pStack, uint nElement)
 	{
 		PointerStackResize(pStack, nElement + 1u);
 		return (uint**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
@@ -1473,7 +1473,7 @@ internal partial class Module1
 
 
 
-	internal static unsafe uint** PointerStackConstElement(otstd.dz* pStack, uint nElement)
+	internal static unsafe uint** PointerStackConstElement(otstd.ZPointerStack* pStack, uint nElement)
 	{
 		return (uint**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
@@ -1481,7 +1481,7 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool PairLess(otstd.x* t, otstd.x* that)
+	internal static unsafe bool PairLess(otstd.ZStringPair* t, otstd.ZStringPair* that)
 	{
 		// Ordering uses the key alone, just as KeyLess does.
 		return StringLess((otstd.ZString*)((int)t + 4), (otstd.ZString*)((int)that + 4));
@@ -1490,50 +1490,50 @@ internal partial class Module1
 
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool PairEquals(otstd.x* t, otstd.x* that)
+	internal static unsafe bool PairEquals(otstd.ZStringPair* t, otstd.ZStringPair* that)
 	{
 		return StringEquals((otstd.ZString*)((int)t + 4), (otstd.ZString*)((int)that + 4));
 	}
 
 
 
-	internal static unsafe otstd.ZString* StringPairConstKey(otstd.x* t)
+	internal static unsafe otstd.ZString* StringPairConstKey(otstd.ZStringPair* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.ZString* StringEntryConstKey(otstd.aq* t)
+	internal static unsafe otstd.ZString* StringEntryConstKey(otstd.ZStringEntry* t)
 	{
 		return (otstd.ZString*)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.s.ZIterator* MapIteratorAssign(otstd.s.ZIterator* t, otstd.s.ZIterator* that)
+	internal static unsafe otstd.ZMap.ZIterator* MapIteratorAssign(otstd.ZMap.ZIterator* t, otstd.ZMap.ZIterator* that)
 	{
 		if (t != that)
 		{
 			// Only the inner iterator at +4 is copied, and self-assignment is skipped.
-			StringMapIteratorAssign((otstd.v.ZIterator*)((int)t + 4), (otstd.v.ZIterator*)((int)that + 4));
+			StringMapIteratorAssign((otstd.ZStringMap.ZIterator*)((int)t + 4), (otstd.ZStringMap.ZIterator*)((int)that + 4));
 		}
 		return t;
 	}
 
 
 
-	internal static unsafe otstd.v.ZElement** TraversalElement(otstd.bd* t)
+	internal static unsafe otstd.ZStringMap.ZElement** TraversalElement(otstd.ZTraversal* t)
 	{
 		// The current element is at +4 and the ancestor stack pointer at +8.
-		return (otstd.v.ZElement**)((int)t + 4);
+		return (otstd.ZStringMap.ZElement**)((int)t + 4);
 	}
 
 
 
-	internal static unsafe otstd.ba** TraversalStack(otstd.bd* t)
+	internal static unsafe otstd.ZStringMapStack** TraversalStack(otstd.ZTraversal* t)
 	{
-		return (otstd.ba**)((int)t + 8);
+		return (otstd.ZStringMapStack**)((int)t + 8);
 	}
 
 

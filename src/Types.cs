@@ -28,7 +28,7 @@ namespace b
 	}
 
 	/// <summary>
-	/// Its first word is the e root of the message that a load failure reports.
+	/// Its first word is the StringRoot of the message that a load failure reports.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 4)]
 	internal struct LanguageSupport
@@ -39,7 +39,7 @@ namespace b
 	/// The int value of a GCHandle to a string.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 4)]
-	internal struct e
+	internal struct StringRoot
 	{
 	}
 
@@ -47,7 +47,7 @@ namespace b
 	/// The int value of a GCHandle to an object.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 4)]
-	internal struct i
+	internal struct HandleRoot
 	{
 	}
 
@@ -102,10 +102,10 @@ namespace otstd
 	/// Ordered map from string to string; its root element is at +4.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
-	internal struct v
+	internal struct ZStringMap
 	{
 		/// <summary>
-		/// Left link at +4, right link at +8, colour at +12 and the pair x at +16.
+		/// Left link at +4, right link at +8, colour at +12 and the ZStringPair at +16.
 		/// </summary>
 		[StructLayout(LayoutKind.Sequential, Size = 44)]
 		internal struct ZElement
@@ -131,7 +131,7 @@ namespace otstd
 	/// Ordered map from string to a list of strings.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
-	internal struct ae
+	internal struct ZListMap
 	{
 		[StructLayout(LayoutKind.Sequential, Size = 48)]
 		internal struct ZElement
@@ -154,7 +154,7 @@ namespace otstd
 	/// Ordered map from string to stored metric data.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
-	internal struct al
+	internal struct ZDataMap
 	{
 		[StructLayout(LayoutKind.Sequential, Size = 36)]
 		internal struct ZElement
@@ -173,7 +173,7 @@ namespace otstd
 		}
 	}
 
-	internal struct s
+	internal struct ZMap
 	{
 		/// <summary>
 		/// The map iterator at +4.
@@ -188,32 +188,32 @@ namespace otstd
 	/// Pairs and entries: the key string at +4 and the value at +16.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 28)]
-	internal struct x
+	internal struct ZStringPair
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 32)]
-	internal struct ag
+	internal struct ZListPair
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 20)]
-	internal struct an
+	internal struct ZDataPair
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 28)]
-	internal struct aq
+	internal struct ZStringEntry
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 32)]
-	internal struct au
+	internal struct ZListEntry
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 20)]
-	internal struct ax
+	internal struct ZDataEntry
 	{
 	}
 
@@ -221,11 +221,11 @@ namespace otstd
 	/// List of strings, laid out as a stack of 12-byte ZString elements.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct ac
+	internal struct ZStringList
 	{
 	}
 
-	internal struct z
+	internal struct ZKeyComparer
 	{
 	}
 
@@ -233,37 +233,37 @@ namespace otstd
 	/// Stacks: the buffer at +4, the capacity at +8 and the count at +12.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct ba
+	internal struct ZStringMapStack
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct bb
+	internal struct ZListMapStack
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct bc
+	internal struct ZDataMapStack
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct bg
+	internal struct ZStringMapStackBase
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct bh
+	internal struct ZListMapStackBase
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct bi
+	internal struct ZDataMapStackBase
 	{
 	}
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct dz
+	internal struct ZPointerStack
 	{
 	}
 
@@ -271,7 +271,7 @@ namespace otstd
 	/// Traversal: the current element at +4 and the ancestor stack at +8.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 12)]
-	internal struct bd
+	internal struct ZTraversal
 	{
 	}
 
@@ -300,7 +300,7 @@ namespace otmetrics
 		/// String data, the string at +4.
 		/// </summary>
 		[StructLayout(LayoutKind.Sequential, Size = 16)]
-		internal struct l
+		internal struct ZStringData
 		{
 		}
 

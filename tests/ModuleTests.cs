@@ -73,7 +73,7 @@ public unsafe class ModuleTests
 	[Fact]
 	public void RootsHoldTheirValues()
 	{
-		e root;
+		StringRoot root;
 		Module1.RootConstruct(&root);
 		Assert.Null(Module1.RootGet(&root));
 		Module1.RootAssign(&root, "text");
@@ -81,7 +81,7 @@ public unsafe class ModuleTests
 		Module1.RootDestruct(&root);
 		Assert.Equal(0, *(int*)&root);
 		var value = new object();
-		i handleRoot;
+		HandleRoot handleRoot;
 		Module1.HandleRootConstruct(&handleRoot, value);
 		Assert.Same(value, ((GCHandle)Module1.HandleRootGet(&handleRoot)).Target);
 		Module1.HandleRootConstruct(&handleRoot, null);

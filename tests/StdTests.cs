@@ -23,15 +23,15 @@ public unsafe class StdTests
 	[Fact]
 	public void MapsRotateAndColourTheirElements()
 	{
-		Rotations((m, x, p) => Module1.StringMapRotateLeft((otstd.v*)m, (otstd.v.ZElement*)x, (otstd.v.ZElement*)p),
-			(m, y, p) => Module1.StringMapRotateRight((otstd.v*)m, (otstd.v.ZElement*)y, (otstd.v.ZElement*)p),
-			element => (int)Module1.StringMapColour(null, (otstd.v.ZElement*)element));
-		Rotations((m, x, p) => Module1.ListMapRotateLeft((otstd.ae*)m, (otstd.ae.ZElement*)x, (otstd.ae.ZElement*)p),
-			(m, y, p) => Module1.ListMapRotateRight((otstd.ae*)m, (otstd.ae.ZElement*)y, (otstd.ae.ZElement*)p),
-			element => (int)Module1.ListMapColour(null, (otstd.ae.ZElement*)element));
-		Rotations((m, x, p) => Module1.DataMapRotateLeft((otstd.al*)m, (otstd.al.ZElement*)x, (otstd.al.ZElement*)p),
-			(m, y, p) => Module1.DataMapRotateRight((otstd.al*)m, (otstd.al.ZElement*)y, (otstd.al.ZElement*)p),
-			element => (int)Module1.DataMapColour(null, (otstd.al.ZElement*)element));
+		Rotations((m, x, p) => Module1.StringMapRotateLeft((otstd.ZStringMap*)m, (otstd.ZStringMap.ZElement*)x, (otstd.ZStringMap.ZElement*)p),
+			(m, y, p) => Module1.StringMapRotateRight((otstd.ZStringMap*)m, (otstd.ZStringMap.ZElement*)y, (otstd.ZStringMap.ZElement*)p),
+			element => (int)Module1.StringMapColour(null, (otstd.ZStringMap.ZElement*)element));
+		Rotations((m, x, p) => Module1.ListMapRotateLeft((otstd.ZListMap*)m, (otstd.ZListMap.ZElement*)x, (otstd.ZListMap.ZElement*)p),
+			(m, y, p) => Module1.ListMapRotateRight((otstd.ZListMap*)m, (otstd.ZListMap.ZElement*)y, (otstd.ZListMap.ZElement*)p),
+			element => (int)Module1.ListMapColour(null, (otstd.ZListMap.ZElement*)element));
+		Rotations((m, x, p) => Module1.DataMapRotateLeft((otstd.ZDataMap*)m, (otstd.ZDataMap.ZElement*)x, (otstd.ZDataMap.ZElement*)p),
+			(m, y, p) => Module1.DataMapRotateRight((otstd.ZDataMap*)m, (otstd.ZDataMap.ZElement*)y, (otstd.ZDataMap.ZElement*)p),
+			element => (int)Module1.DataMapColour(null, (otstd.ZDataMap.ZElement*)element));
 	}
 
 	private static void Rotations(Rotate left, Rotate right, Colour colour)
@@ -51,41 +51,41 @@ public unsafe class StdTests
 		Assert.Equal(new[] { (int)y, (int)x, (int)b, (int)x }, new[] { Word(parent, 4), Word(y, 4), Word(x, 8), Word(map, 4) });
 		right(map, y, parent);
 		Assert.Equal(new[] { (int)x, (int)y, (int)b, 0 }, new[] { Word(parent, 4), Word(x, 8), Word(y, 4), Word(parent, 8) });
-		Assert.Equal((int)otstd.v.EColour.eBlack, colour(null));
-		Assert.Equal((int)otstd.v.EColour.eRed, colour(x));
+		Assert.Equal((int)otstd.ZStringMap.EColour.eBlack, colour(null));
+		Assert.Equal((int)otstd.ZStringMap.EColour.eRed, colour(x));
 	}
 
 	[Fact]
 	public void IteratorsTellTheEndAndTheirValue()
 	{
 		byte* iterator = Block(12), element = Block(48);
-		Assert.True(Module1.StringMapIteratorAtEnd((otstd.v.ZIterator*)iterator) && !Module1.StringMapIteratorValid((otstd.v.ZIterator*)iterator));
-		Assert.True(Module1.ListMapIteratorAtEnd((otstd.ae.ZIterator*)iterator) && !Module1.ListMapIteratorValid((otstd.ae.ZIterator*)iterator));
-		Assert.True(Module1.DataMapIteratorAtEnd((otstd.al.ZIterator*)iterator) && !Module1.DataMapIteratorValid((otstd.al.ZIterator*)iterator));
+		Assert.True(Module1.StringMapIteratorAtEnd((otstd.ZStringMap.ZIterator*)iterator) && !Module1.StringMapIteratorValid((otstd.ZStringMap.ZIterator*)iterator));
+		Assert.True(Module1.ListMapIteratorAtEnd((otstd.ZListMap.ZIterator*)iterator) && !Module1.ListMapIteratorValid((otstd.ZListMap.ZIterator*)iterator));
+		Assert.True(Module1.DataMapIteratorAtEnd((otstd.ZDataMap.ZIterator*)iterator) && !Module1.DataMapIteratorValid((otstd.ZDataMap.ZIterator*)iterator));
 		Set(iterator, 8, element);
-		Assert.True(!Module1.StringMapIteratorAtEnd((otstd.v.ZIterator*)iterator) && Module1.StringMapIteratorValid((otstd.v.ZIterator*)iterator));
-		Assert.True(!Module1.ListMapIteratorAtEnd((otstd.ae.ZIterator*)iterator) && Module1.ListMapIteratorValid((otstd.ae.ZIterator*)iterator));
-		Assert.True(!Module1.DataMapIteratorAtEnd((otstd.al.ZIterator*)iterator) && Module1.DataMapIteratorValid((otstd.al.ZIterator*)iterator));
-		Assert.True(Module1.StringMapIteratorValue((otstd.v.ZIterator*)iterator) == element + 16);
-		Assert.True(Module1.ListMapIteratorValue((otstd.ae.ZIterator*)iterator) == element + 16);
-		Assert.True(Module1.DataMapIteratorValue((otstd.al.ZIterator*)iterator) == element + 16);
+		Assert.True(!Module1.StringMapIteratorAtEnd((otstd.ZStringMap.ZIterator*)iterator) && Module1.StringMapIteratorValid((otstd.ZStringMap.ZIterator*)iterator));
+		Assert.True(!Module1.ListMapIteratorAtEnd((otstd.ZListMap.ZIterator*)iterator) && Module1.ListMapIteratorValid((otstd.ZListMap.ZIterator*)iterator));
+		Assert.True(!Module1.DataMapIteratorAtEnd((otstd.ZDataMap.ZIterator*)iterator) && Module1.DataMapIteratorValid((otstd.ZDataMap.ZIterator*)iterator));
+		Assert.True(Module1.StringMapIteratorValue((otstd.ZStringMap.ZIterator*)iterator) == element + 16);
+		Assert.True(Module1.ListMapIteratorValue((otstd.ZListMap.ZIterator*)iterator) == element + 16);
+		Assert.True(Module1.DataMapIteratorValue((otstd.ZDataMap.ZIterator*)iterator) == element + 16);
 		byte* outer = Block(16), copy = Block(16);
 		Set(outer, 4, (void*)0x10);
 		Set(outer, 8, (void*)0x20);
 		Set(outer, 12, element);
-		Module1.MapIteratorAssign((otstd.s.ZIterator*)copy, (otstd.s.ZIterator*)outer);
+		Module1.MapIteratorAssign((otstd.ZMap.ZIterator*)copy, (otstd.ZMap.ZIterator*)outer);
 		Assert.Equal(new[] { 0, 0x10, 0x20, (int)element }, new[] { Word(copy, 0), Word(copy, 4), Word(copy, 8), Word(copy, 12) });
 	}
 
 	[Fact]
 	public void PairsAndEntriesCopyKeyAndValue()
 	{
-		StringsAssigned((t, that) => Module1.StringPairAssign((otstd.x*)t, (otstd.x*)that));
-		StringsAssigned((t, that) => Module1.StringEntryAssign((otstd.aq*)t, (otstd.aq*)that));
-		ListsAssigned((t, that) => Module1.ListPairAssign((otstd.ag*)t, (otstd.ag*)that));
-		ListsAssigned((t, that) => Module1.ListEntryAssign((otstd.au*)t, (otstd.au*)that));
-		DataAssigned((t, that) => Module1.DataPairAssign((otstd.an*)t, (otstd.an*)that));
-		DataAssigned((t, that) => Module1.DataEntryAssign((otstd.ax*)t, (otstd.ax*)that));
+		StringsAssigned((t, that) => Module1.StringPairAssign((otstd.ZStringPair*)t, (otstd.ZStringPair*)that));
+		StringsAssigned((t, that) => Module1.StringEntryAssign((otstd.ZStringEntry*)t, (otstd.ZStringEntry*)that));
+		ListsAssigned((t, that) => Module1.ListPairAssign((otstd.ZListPair*)t, (otstd.ZListPair*)that));
+		ListsAssigned((t, that) => Module1.ListEntryAssign((otstd.ZListEntry*)t, (otstd.ZListEntry*)that));
+		DataAssigned((t, that) => Module1.DataPairAssign((otstd.ZDataPair*)t, (otstd.ZDataPair*)that));
+		DataAssigned((t, that) => Module1.DataEntryAssign((otstd.ZDataEntry*)t, (otstd.ZDataEntry*)that));
 	}
 
 	private static void StringsAssigned(Assign assign)
@@ -111,7 +111,7 @@ public unsafe class StdTests
 		assign(t, that);
 		Assert.Equal("key", Read(t + 4));
 		Assert.Equal(2, Word(t, 28));
-		Assert.Equal(after, new[] { Read(Module1.ListString((otstd.ac*)(t + 16), 0)), Read(Module1.ListString((otstd.ac*)(t + 16), 1)) });
+		Assert.Equal(after, new[] { Read(Module1.ListString((otstd.ZStringList*)(t + 16), 0)), Read(Module1.ListString((otstd.ZStringList*)(t + 16), 1)) });
 	}
 
 	private static void List(byte* list, string[] texts)
@@ -143,7 +143,7 @@ public unsafe class StdTests
 		Text(Text(lower + 4, "a") + 1, "one");
 		Text(Text(upper + 4, "B") + 1, "two");
 		Text(Text(same + 4, "a") + 1, "three");
-		otstd.x* a = (otstd.x*)lower, b = (otstd.x*)upper, a2 = (otstd.x*)same;
+		otstd.ZStringPair* a = (otstd.ZStringPair*)lower, b = (otstd.ZStringPair*)upper, a2 = (otstd.ZStringPair*)same;
 		Assert.True(Module1.KeyLess(null, b, a) && !Module1.KeyLess(null, a, b) && !Module1.KeyLess(null, a, a2));
 		Assert.True(Module1.PairLess(b, a) && !Module1.PairLess(a, b) && !Module1.PairLess(a, a2));
 		Assert.True(Module1.KeyEquals(null, a, a2) && !Module1.KeyEquals(null, a, b));
@@ -153,13 +153,13 @@ public unsafe class StdTests
 	[Fact]
 	public void StacksGrowKeepingTheirElements()
 	{
-		Grows((s, n) => (int*)Module1.StringMapStackEnsure((otstd.bg*)s, n), (s, n) => (int*)Module1.StringMapStackFromTop((otstd.ba*)s, n),
-			(t, that) => Module1.StringMapStackAssign((otstd.ba*)t, (otstd.ba*)that));
-		Grows((s, n) => (int*)Module1.ListMapStackEnsure((otstd.bh*)s, n), (s, n) => (int*)Module1.ListMapStackFromTop((otstd.bb*)s, n),
-			(t, that) => Module1.ListMapStackAssign((otstd.bb*)t, (otstd.bb*)that));
-		Grows((s, n) => (int*)Module1.DataMapStackEnsure((otstd.bi*)s, n), (s, n) => (int*)Module1.DataMapStackFromTop((otstd.bc*)s, n),
-			(t, that) => Module1.DataMapStackAssign((otstd.bc*)t, (otstd.bc*)that));
-		Grows((s, n) => (int*)Module1.PointerStackEnsure((otstd.dz*)s, n), null, null);
+		Grows((s, n) => (int*)Module1.StringMapStackEnsure((otstd.ZStringMapStackBase*)s, n), (s, n) => (int*)Module1.StringMapStackFromTop((otstd.ZStringMapStack*)s, n),
+			(t, that) => Module1.StringMapStackAssign((otstd.ZStringMapStack*)t, (otstd.ZStringMapStack*)that));
+		Grows((s, n) => (int*)Module1.ListMapStackEnsure((otstd.ZListMapStackBase*)s, n), (s, n) => (int*)Module1.ListMapStackFromTop((otstd.ZListMapStack*)s, n),
+			(t, that) => Module1.ListMapStackAssign((otstd.ZListMapStack*)t, (otstd.ZListMapStack*)that));
+		Grows((s, n) => (int*)Module1.DataMapStackEnsure((otstd.ZDataMapStackBase*)s, n), (s, n) => (int*)Module1.DataMapStackFromTop((otstd.ZDataMapStack*)s, n),
+			(t, that) => Module1.DataMapStackAssign((otstd.ZDataMapStack*)t, (otstd.ZDataMapStack*)that));
+		Grows((s, n) => (int*)Module1.PointerStackEnsure((otstd.ZPointerStack*)s, n), null, null);
 	}
 
 	private static void Grows(Ensure ensure, FromTop fromTop, Assign assign)
@@ -171,7 +171,7 @@ public unsafe class StdTests
 		{
 			*ensure(stack, n) = 0x10 + (int)n;
 		}
-		Assert.Equal(40u, Module1.PointerStackCount((otstd.dz*)stack));
+		Assert.Equal(40u, Module1.PointerStackCount((otstd.ZPointerStack*)stack));
 		Assert.True(Word(stack, 8) >= 40);
 		Assert.Equal(new[] { 0x10, 0x11, 0x37 }, new[] { *(int*)Word(stack, 4), *ensure(stack, 1u), *ensure(stack, 39u) });
 		if (fromTop != null)
@@ -189,12 +189,12 @@ public unsafe class StdTests
 	public void MetricsAreValidWithCharactersAndCountsTellEmpty()
 	{
 		byte* metric = Block(16), text = Block(12);
-		Assert.False(Module1.IsValid((otmetrics.ZMetric.l*)metric));
-		Assert.False(Module1.IsValid((otmetrics.ZMetric.l*)metric, (otstd.ZString*)text));
+		Assert.False(Module1.IsValid((otmetrics.ZMetric.ZStringData*)metric));
+		Assert.False(Module1.IsValid((otmetrics.ZMetric.ZStringData*)metric, (otstd.ZString*)text));
 		Text(metric + 4, "name");
 		Text(text, "value");
-		Assert.True(Module1.IsValid((otmetrics.ZMetric.l*)metric));
-		Assert.True(Module1.IsValid((otmetrics.ZMetric.l*)metric, (otstd.ZString*)text));
+		Assert.True(Module1.IsValid((otmetrics.ZMetric.ZStringData*)metric));
+		Assert.True(Module1.IsValid((otmetrics.ZMetric.ZStringData*)metric, (otstd.ZString*)text));
 		Assert.True(Module1.IsValid((otmetrics.ZMetric.m*)metric) && Module1.IsValid((otmetrics.ZMetric.n*)metric)
 			&& Module1.IsValid((otmetrics.ZMetric.o*)metric) && Module1.IsValid((otmetrics.ZMetric.p*)metric));
 		Assert.True(Module1.IsValid((otmetrics.ZMetric.m*)metric, null) && Module1.IsValid((otmetrics.ZMetric.n*)metric, null)
