@@ -15,7 +15,7 @@ internal enum __enative_startup_state
 	__initialized
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
 	internal struct Progress
 	{
