@@ -586,11 +586,10 @@ internal partial class Module1
 	[DebuggerStepThrough()]
 	internal static unsafe void RootDestruct(StringRoot* t)
 	{
-		var handle = new IntPtr(*(int*)t);
-		var gCHandle = (GCHandle)handle;
+		var handle = (GCHandle)new IntPtr(*(int*)t);
 		// Each RootConstruct needs exactly one RootDestruct, which frees the handle and zeroes the
 		// slot.
-		gCHandle.Free();
+		handle.Free();
 		*(int*)t = 0;
 	}
 
@@ -599,10 +598,9 @@ internal partial class Module1
 	[DebuggerStepThrough()]
 	internal static unsafe StringRoot* RootAssign(StringRoot* t, System.String text)
 	{
-		var handle = new IntPtr(*(int*)t);
-		var gCHandle = (GCHandle)handle;
+		var handle = (GCHandle)new IntPtr(*(int*)t);
 		// Only the target changes; the handle itself and its stored value stay the same.
-		gCHandle.Target = text;
+		handle.Target = text;
 		return t;
 	}
 
@@ -610,9 +608,8 @@ internal partial class Module1
 
 	internal static unsafe System.String RootGet(StringRoot* t)
 	{
-		var handle = new IntPtr(*(int*)t);
-		var gCHandle = (GCHandle)handle;
-		return (System.String)gCHandle.Target;
+		var handle = (GCHandle)new IntPtr(*(int*)t);
+		return (System.String)handle.Target;
 	}
 
 
@@ -643,9 +640,8 @@ internal partial class Module1
 	[DebuggerStepThrough()]
 	internal static unsafe int _initatexit_m()
 	{
-		bool retval = true;
 		int rc = 0;
-		if (IsAtExitReady() == retval)
+		if (IsAtExitReady())
 		{
 			// 32 slots of one pointer each. Begin and end start equal, meaning the list
 			// is empty, and the pointers are kept encoded, so readers must pass them through
@@ -665,8 +661,7 @@ internal partial class Module1
 	[DebuggerStepThrough()]
 	internal static unsafe int _initatexit_app_domain()
 	{
-		bool retval = true;
-		if (IsAtExitReady() == retval)
+		if (IsAtExitReady())
 		{
 			IntPtr t = Marshal.AllocHGlobal(32 * sizeof(void*));
 			__onexitbegin_app_domain = (void**)_encode_pointer(t.ToPointer());
@@ -692,11 +687,10 @@ internal partial class Module1
 	internal static unsafe System.ValueType HandleRootGet(HandleRoot* t)
 	{
 		// A stored 0 means no handle and yields null. Otherwise the GCHandle is returned boxed.
-		uint num = (uint)(*(int*)t);
-		if (num != 0)
+		uint value = (uint)(*(int*)t);
+		if (value != 0)
 		{
-			var handle = new IntPtr(num);
-			return (System.ValueType)GCHandle.FromIntPtr(handle);
+			return GCHandle.FromIntPtr(new IntPtr(value));
 		}
 		return null;
 	}
@@ -716,14 +710,11 @@ internal partial class Module1
 	[DebuggerStepThrough()]
 	internal static unsafe delegate*<void*> ResolveFunctionPointer(delegate*<void*> methodToken)
 	{
-		IntPtr functionPointer;
-		RuntimeMethodHandle methodHandle;
 		ModuleHandle moduleHandle = GetModuleHandle();
 		// The argument carries a metadata token, not an address. It is resolved against this
 		// module to obtain the real entry point.
-		methodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
-		functionPointer = methodHandle.GetFunctionPointer();
-		return (delegate*<void*>)functionPointer.ToPointer();
+		RuntimeMethodHandle methodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
+		return (delegate*<void*>)methodHandle.GetFunctionPointer().ToPointer();
 	}
 
 
@@ -981,7 +972,7 @@ internal partial class Module1
 		{
 			*(int*)((int)__this + 4) = (int)pY;
 		}
-		else if ((uint)((uint)pX) == (uint)(*(int*)((int)pXParent + 4)))
+		else if ((uint)pX == (uint)(*(int*)((int)pXParent + 4)))
 		{
 			*(int*)((int)pXParent + 4) = (int)pY;
 		}
@@ -1004,7 +995,7 @@ internal partial class Module1
 		{
 			*(int*)((int)__this + 4) = (int)pX;
 		}
-		else if ((uint)((uint)pY) == (uint)(*(int*)((int)pYParent + 8)))
+		else if ((uint)pY == (uint)(*(int*)((int)pYParent + 8)))
 		{
 			*(int*)((int)pYParent + 8) = (int)pX;
 		}
@@ -1032,7 +1023,7 @@ internal partial class Module1
 		{
 			*(int*)((int)__this + 4) = (int)pY;
 		}
-		else if ((uint)((uint)pX) == (uint)(*(int*)((int)pXParent + 4)))
+		else if ((uint)pX == (uint)(*(int*)((int)pXParent + 4)))
 		{
 			*(int*)((int)pXParent + 4) = (int)pY;
 		}
@@ -1053,7 +1044,7 @@ internal partial class Module1
 		{
 			*(int*)((int)__this + 4) = (int)pX;
 		}
-		else if ((uint)((uint)pY) == (uint)(*(int*)((int)pYParent + 8)))
+		else if ((uint)pY == (uint)(*(int*)((int)pYParent + 8)))
 		{
 			*(int*)((int)pYParent + 8) = (int)pX;
 		}
@@ -1081,7 +1072,7 @@ internal partial class Module1
 		{
 			*(int*)((int)__this + 4) = (int)pY;
 		}
-		else if ((uint)((uint)pX) == (uint)(*(int*)((int)pXParent + 4)))
+		else if ((uint)pX == (uint)(*(int*)((int)pXParent + 4)))
 		{
 			*(int*)((int)pXParent + 4) = (int)pY;
 		}
@@ -1102,7 +1093,7 @@ internal partial class Module1
 		{
 			*(int*)((int)__this + 4) = (int)pX;
 		}
-		else if ((uint)((uint)pY) == (uint)(*(int*)((int)pYParent + 8)))
+		else if ((uint)pY == (uint)(*(int*)((int)pYParent + 8)))
 		{
 			*(int*)((int)pYParent + 8) = (int)pX;
 		}
@@ -1547,11 +1538,11 @@ internal partial class Module1
 		{
 			// The three words at +8, +12 and +16 are filled in before the call, because their
 			// address (t + 8) is passed to PsockInitialise as the allocator.
-			var psockNew = (otstd.ZInitializer*)((int)t + 8);
-			*(int*)psockNew = StdlibAllocateToken;
+			var allocator = (psock.allocator_t*)((int)t + 8);
+			*(int*)allocator = StdlibAllocateToken;
 			*(int*)((int)t + 12) = StdlibFreeToken;
 			*(int*)((int)t + 16) = StdlibReallocateToken;
-			*(bool*)((int)t + 4) = PsockInitialise(psock.tlspolicy_t.TLSPOLICY_ALLOW, (psock.allocator_t*)psockNew, true);
+			*(bool*)((int)t + 4) = PsockInitialise(psock.tlspolicy_t.TLSPOLICY_ALLOW, allocator, true);
 		}
 		return *(bool*)((int)t + 4);
 	}
