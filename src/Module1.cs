@@ -299,7 +299,7 @@ internal partial class Module1
 	internal static bool IsInDllMain()
 	{
 		// Any reason other than all-ones counts as being inside DllMain.
-		return (__native_dllmain_reason != 0xffffffffu) ? true : false;
+		return __native_dllmain_reason != 0xffffffffu;
 	}
 
 
@@ -307,7 +307,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInProcessAttach()
 	{
-		return ((__native_dllmain_reason == 1u) ? true : false);
+		return __native_dllmain_reason == 1u;
 	}
 
 
@@ -315,7 +315,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInProcessDetach()
 	{
-		return ((__native_dllmain_reason == 0u) ? true : false);
+		return __native_dllmain_reason == 0u;
 	}
 
 
@@ -324,7 +324,7 @@ internal partial class Module1
 	internal static bool IsInVcclrit()
 	{
 		// Any reason other than all-ones counts as being inside a vcclrit call.
-		return (__native_vcclrit_reason != 0xffffffffu) ? true : false;
+		return __native_vcclrit_reason != 0xffffffffu;
 	}
 
 
@@ -334,9 +334,9 @@ internal partial class Module1
 	{
 		// True outside any DllMain call (all-ones reason), inside a vcclrit call, or for any
 		// DllMain reason other than 0 and 1.
-		return ((__native_dllmain_reason == 0xffffffffu)
+		return (__native_dllmain_reason == 0xffffffffu)
 			|| (__native_vcclrit_reason != 0xffffffffu)
-			|| ((__native_dllmain_reason != 1u) && (__native_dllmain_reason != 0u))) ? true : false;
+			|| ((__native_dllmain_reason != 1u) && (__native_dllmain_reason != 0u));
 	}
 
 
@@ -354,7 +354,7 @@ internal partial class Module1
 	{
 		// Initialization is needed when HasPerProcess() holds and PerProcessInitialized is unset,
 		// or when HasNative() holds, NativeInitialized is unset, and native start-up has not begun.
-		return (((HasPerProcess() && !PerProcessInitialized)                || ((HasNative() && !NativeInitialized) && (__native_startup_state == 0)))) ? true : false;
+		return (HasPerProcess() && !PerProcessInitialized) || (HasNative() && !NativeInitialized && (__native_startup_state == 0));
 	}
 
 
@@ -781,7 +781,7 @@ internal partial class Module1
 	{
 		// The element pointer at +8 is zero past the last element. AtEnd and Valid always give
 		// opposite answers.
-		return (*(int*)((int)pIterator + 8) == 0) ? true : false;
+		return *(int*)((int)pIterator + 8) == 0;
 	}
 
 
@@ -789,7 +789,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool StringMapIteratorValid(otstd.ZStringMap.ZIterator* pIterator)
 	{
-		return (*(int*)((int)pIterator + 8) == 0) ? false : true;
+		return *(int*)((int)pIterator + 8) != 0;
 	}
 
 
@@ -806,7 +806,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ListMapIteratorAtEnd(otstd.ZListMap.ZIterator* pIterator)
 	{
-		return (*(int*)((int)pIterator + 8) == 0) ? true : false;
+		return *(int*)((int)pIterator + 8) == 0;
 	}
 
 
@@ -814,7 +814,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ListMapIteratorValid(otstd.ZListMap.ZIterator* pIterator)
 	{
-		return (*(int*)((int)pIterator + 8) == 0) ? false : true;
+		return *(int*)((int)pIterator + 8) != 0;
 	}
 
 
@@ -829,7 +829,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool DataMapIteratorAtEnd(otstd.ZDataMap.ZIterator* pIterator)
 	{
-		return (*(int*)((int)pIterator + 8) == 0) ? true : false;
+		return *(int*)((int)pIterator + 8) == 0;
 	}
 
 
@@ -837,7 +837,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool DataMapIteratorValid(otstd.ZDataMap.ZIterator* pIterator)
 	{
-		return (*(int*)((int)pIterator + 8) == 0) ? false : true;
+		return *(int*)((int)pIterator + 8) != 0;
 	}
 
 
@@ -1339,7 +1339,7 @@ internal partial class Module1
 	{
 		// Valid only when the string at +4 has a character buffer. The other metric kinds shown
 		// here always report valid.
-		return (StringChars((otstd.ZString*)((int)pThis + 4)) == null) ? false : true;
+		return StringChars((otstd.ZString*)((int)pThis + 4)) != null;
 	}
 
 
@@ -1380,7 +1380,7 @@ internal partial class Module1
 	internal static unsafe bool IsValid(otmetrics.ZMetric.ZStringData* pThis, otstd.ZString* pString)
 	{
 		// The candidate string is checked the same way: a null character buffer is rejected.
-		return (StringChars(pString) == null) ? false : true;
+		return StringChars(pString) != null;
 	}
 
 
@@ -1560,6 +1560,6 @@ internal partial class Module1
 	internal static unsafe bool IsEmpty(otstd.ei* t)
 	{
 		// The count is the int at +4, and zero means empty.
-		return ((*(int*)((int)t + 4)) == 0) ? true : false;
+		return *(int*)((int)t + 4) == 0;
 	}
 }
