@@ -343,7 +343,7 @@ internal partial class Module1
 
 	internal static unsafe int DoNothing(void* cookie)
 	{
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
@@ -354,7 +354,8 @@ internal partial class Module1
 	{
 		// Initialization is needed when HasPerProcess() holds and PerProcessInitialized is unset,
 		// or when HasNative() holds, NativeInitialized is unset, and native start-up has not begun.
-		return (HasPerProcess() && !PerProcessInitialized) || (HasNative() && !NativeInitialized && (__native_startup_state == 0));
+		return (HasPerProcess() && !PerProcessInitialized)
+			|| (HasNative() && !NativeInitialized && (__native_startup_state == __enative_startup_state.__uninitialized));
 	}
 
 
