@@ -516,7 +516,7 @@ internal partial class Module1
 	[DebuggerStepThrough(), ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal static unsafe void Initialize(LanguageSupport* t)
 	{
-		bool isUnloading = false;
+		bool incremented = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -530,7 +530,7 @@ internal partial class Module1
 			try { } finally
 			{
 				Interlocked.Increment(ref StartedDomainCount);
-				isUnloading = true;
+				incremented = true;
 			}
 			InitializeStages(t);
 		}
@@ -538,7 +538,7 @@ internal partial class Module1
 		{
 			// Undoes the increment only if it happened. The original exception is still rethrown
 			// as a module load failure afterwards.
-			if (isUnloading)
+			if (incremented)
 			{
 				Cleanup(t, ex);
 			}
@@ -546,7 +546,7 @@ internal partial class Module1
 		}
 		catch
 		{
-			if (isUnloading)
+			if (incremented)
 			{
 				Cleanup(t, null);
 			}
@@ -730,19 +730,19 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SocketSetContains(psock.psockset_t* set, psock.psock_private* socket)
 	{
-		int num = 0;
+		int index = 0;
 		// Only the socket word of each 8-byte entry is compared, and the first match wins. An
 		// empty set (count 0) always returns false.
-		int num2 = *(int*)set;
-		psock.psockset_t* ptr = (psock.psockset_t*)((int)set + 4);
-		while (num < num2)
+		int count = *(int*)set;
+		psock.psockset_t* entry = (psock.psockset_t*)((int)set + 4);
+		while (index < count)
 		{
-			if (*(int*)ptr == (int)socket)
+			if (*(int*)entry == (int)socket)
 			{
 				return true;
 			}
-			num++;
-			ptr = (psock.psockset_t*)((int)ptr + 8);
+			index++;
+			entry = (psock.psockset_t*)((int)entry + 8);
 		}
 		return false;
 	}
