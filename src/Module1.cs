@@ -420,7 +420,8 @@ internal partial class Module1
 
 	internal static unsafe void InitializeDefaultAppDomain(LanguageSupport* t)
 	{
-		// The message is set first, so a failure inside InitializeDefaultDomain() is reported with this text.
+		// The message is set first, so a failure inside InitializeDefaultDomain() is reported with
+		// this text.
 		RootAssign((StringRoot*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		InitializeDefaultDomain();
 	}
@@ -525,8 +526,8 @@ internal partial class Module1
 			RootAssign((StringRoot*)t, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment and the flag sit together in the finally of an empty try. That way an
-			// asynchronous abort cannot fall between them, and Cleanup then decrements StartedDomainCount only
-			// when this call actually incremented it.
+			// asynchronous abort cannot fall between them, and Cleanup then decrements
+			// StartedDomainCount only when this call actually incremented it.
 			try { } finally
 			{
 				Interlocked.Increment(ref StartedDomainCount);
@@ -1209,7 +1210,8 @@ internal partial class Module1
 	internal static unsafe otstd.ZStringMap.ZElement** StringMapStackEnsure(otstd.ZStringMapStackBase* pStack, uint nElement)
 	{
 		// The buffer pointer at +4 is read only after StringMapStackResize returns, so any change
-		// it makes is picked up. Swapping these two steps would compute the address from the old value.
+		// it makes is picked up. Swapping these two steps would compute the address from the old
+		// value.
 		StringMapStackResize(pStack, nElement + 1u);
 		return (otstd.ZStringMap.ZElement**)((int)(nElement * 4u) + *(int*)((int)pStack + 4));
 	}
